@@ -1,0 +1,9 @@
+/// <summary>
+/// Holds no data or behavior.
+/// </summary>
+public class SoapResponse
+{
+	public SoapResponse()
+	{
+	}
+}

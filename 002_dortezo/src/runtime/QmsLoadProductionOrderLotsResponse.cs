@@ -1,0 +1,30 @@
+using System.Collections.Generic;
+using System.Xml;
+
+namespace dortezo.runtime
+{
+    /// <summary>
+    /// Maps the production order lot reply so that each ERP lot code field becomes LotCode.
+    /// </summary>
+    class QmsLoadProductionOrderLotsResponse : QmsLoadResponse
+    {
+        public override void ConvertLoadResponse(XmlNode soapResponseBodyNode, XmlNode qmsResponseNode)
+        {
+            if (soapResponseBodyNode != null && qmsResponseNode != null)
+            {
+                // An empty SOAP body produces no QMS content at all.
+                if (soapResponseBodyNode.FirstChild != null)
+                {
+
+                    Dictionary<string, string> dictburTODicb = new Dictionary<string, string>();
+                    dictburTODicb.Add("clot", "LotCode");
+
+                    XmlUtilities.ConvertSoapResponseToQmsResponse(soapResponseBodyNode, qmsResponseNode,
+                        dictburTODicb, "GetProductionOrderLotResponse",
+                        "tisfc001", null,
+                        null, null, null);
+                }
+            }
+        }
+    }
+}

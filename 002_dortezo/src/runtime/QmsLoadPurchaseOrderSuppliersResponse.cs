@@ -1,0 +1,38 @@
+using System.Collections.Generic;
+using System.Xml;
+
+namespace dortezo.runtime
+{
+    /// <summary>
+    /// Converts the purchase order supplier reply, adding the partner name from tccom100 as BPName.
+    /// </summary>
+    class QmsLoadPurchaseOrderSuppliersResponse : QmsLoadResponse
+    {
+        public override void ConvertLoadResponse(XmlNode soapResponseBodyNode, XmlNode qmsResponseNode)
+        {
+            if (soapResponseBodyNode != null && qmsResponseNode != null)
+            {
+                if (soapResponseBodyNode.FirstChild != null)
+                {
+                    // The ERP order number becomes PurchaseOrder and the supplier code becomes
+                    // BuyFromBP.
+                    Dictionary<string, string> dictburTODicb = new Dictionary<string, string>();
+                    dictburTODicb.Add("orno", "PurchaseOrder");
+                    dictburTODicb.Add("suno", "BuyFromBP");
+
+                    string[] burTODicbStructName = { "BPName", "tccom100" };
+
+                    Dictionary<string, string> burTODicbStructureDictionary = new Dictionary<string, string>();
+                    burTODicbStructureDictionary.Add("nama", "Name");
+
+                    // The structure is passed in the table-collection position; the last two
+                    // arguments stay null.
+                    XmlUtilities.ConvertSoapResponseToQmsResponse(soapResponseBodyNode, qmsResponseNode,
+                                                           dictburTODicb, "SelectPurchaseOrderSupplierResponse",
+                                                           "tdpur400", burTODicbStructName,
+                        burTODicbStructureDictionary, null, null);
+                }
+            }
+        }
+    }
+}
