@@ -2,6 +2,8 @@ using System;
 using System.Collections;
 using System.Web.UI.WebControls;
 
+namespace App_Code
+{
     /// <summary>
     /// Collects failed requests from the Communication and Functional log trees; both lists stay
     /// null until ScanSoapServiceLogging has run.
@@ -174,3 +176,4 @@ using System.Web.UI.WebControls;
 
         #endregion
     }
+}

@@ -97,7 +97,7 @@ namespace dortezo.runtime
                                 , { "smdt", "SampleTime" }
                                 };
                 var nsManager = new XmlNamespaceManager(soapResponseBodyNode.OwnerDocument.NameTable);
-                nsManager.AddNamespace("dorveren", QmsTemplates.DorverenNameSpace);
+                nsManager.AddNamespace("dorveren", QmsTemplates.InforNameSpace);
                 // The search starts with // and so covers the whole SOAP document; the first flag
                 // found decides the wrapper for every record.
                 var isStorageInspectionNode = soapResponseBodyNode.FirstChild.SelectSingleNode("//dorveren:IsStorageInspection", nsManager);

@@ -14,7 +14,7 @@ namespace dortezo.runtime
             {
                 if (qmsRequest.FirstChild != null)
                 {
-                    XmlNode parentNode = soapRequestBodyNode.OwnerDocument.CreateNode(XmlNodeType.Element, "Load_PartnerLots", QmsTemplates.DorverenNameSpace);
+                    XmlNode parentNode = soapRequestBodyNode.OwnerDocument.CreateNode(XmlNodeType.Element, "Load_PartnerLots", QmsTemplates.InforNameSpace);
 
                     soapRequestBodyNode.AppendChild(parentNode);
 

@@ -17,7 +17,7 @@ namespace dortezo.runtime
                 {
                     // The method element goes in the ERP namespace, while the incoming fields are
                     // read from the QMS namespace below.
-                    XmlNode parentNode = soapRequestBodyNode.OwnerDocument.CreateNode(XmlNodeType.Element, "Load_ProductionOrderLots", QmsTemplates.DorverenNameSpace);
+                    XmlNode parentNode = soapRequestBodyNode.OwnerDocument.CreateNode(XmlNodeType.Element, "Load_ProductionOrderLots", QmsTemplates.InforNameSpace);
 
                     soapRequestBodyNode.AppendChild(parentNode);
 

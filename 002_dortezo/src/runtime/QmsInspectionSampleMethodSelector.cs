@@ -19,7 +19,7 @@ namespace dortezo.runtime
             if (soapRequestBodyNode != null && qmsRequest != null && qmsRequest.FirstChild != null)
             {
 
-                XmlNode method = soapRequestBodyNode.OwnerDocument.CreateNode(XmlNodeType.Element, "Load_InspectionSamples", QmsTemplates.DorverenNameSpace);
+                XmlNode method = soapRequestBodyNode.OwnerDocument.CreateNode(XmlNodeType.Element, "Load_InspectionSamples", QmsTemplates.InforNameSpace);
                 soapRequestBodyNode.AppendChild(method);
 
                 XmlNamespaceManager nsManager = new XmlNamespaceManager(method.OwnerDocument.NameTable);

@@ -16,7 +16,7 @@ namespace dortezo.runtime
                 {
                     // The method element has to be attached before the context and fields, which
                     // are appended as its children in this order.
-                    XmlNode parentNode = soapRequestBodyNode.OwnerDocument.CreateNode(XmlNodeType.Element, "Load_StandardInspectionOrders", QmsTemplates.DorverenNameSpace);
+                    XmlNode parentNode = soapRequestBodyNode.OwnerDocument.CreateNode(XmlNodeType.Element, "Load_StandardInspectionOrders", QmsTemplates.InforNameSpace);
 
                     soapRequestBodyNode.AppendChild(parentNode);
 

@@ -16,7 +16,7 @@ namespace dortezo.runtime {
             if (soapRequestBodyNode != null && qmsRequest != null && qmsRequest.FirstChild != null) {
                 // The node is created through the body's document so it can be appended there.
                 XmlNode temp = soapRequestBodyNode.OwnerDocument.CreateNode(
-                    XmlNodeType.Element, "Load_Items", QmsTemplates.DorverenNameSpace);
+                    XmlNodeType.Element, "Load_Items", QmsTemplates.InforNameSpace);
                 soapRequestBodyNode.AppendChild(temp);
                 
                 XmlNamespaceManager nsmgr = new XmlNamespaceManager(temp.OwnerDocument.NameTable);

@@ -16,7 +16,7 @@ namespace dortezo.runtime
                 {
                     // The method element is appended to the SOAP body before its children are
                     // built.
-                    XmlNode parentNode = soapRequestBodyNode.OwnerDocument.CreateNode(XmlNodeType.Element, "Load_ItemRicLinks", QmsTemplates.DorverenNameSpace);
+                    XmlNode parentNode = soapRequestBodyNode.OwnerDocument.CreateNode(XmlNodeType.Element, "Load_ItemRicLinks", QmsTemplates.InforNameSpace);
 
                     soapRequestBodyNode.AppendChild(parentNode);
 

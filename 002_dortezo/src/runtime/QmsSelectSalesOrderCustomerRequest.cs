@@ -13,7 +13,7 @@ namespace dortezo.runtime
             {
                 if (qmsRequest.FirstChild != null)
                 {
-                    XmlNode parentNode = soapRequestBodyNode.OwnerDocument.CreateNode(XmlNodeType.Element, "Load_SalesOrderCustomers", QmsTemplates.DorverenNameSpace);
+                    XmlNode parentNode = soapRequestBodyNode.OwnerDocument.CreateNode(XmlNodeType.Element, "Load_SalesOrderCustomers", QmsTemplates.InforNameSpace);
 
                     soapRequestBodyNode.AppendChild(parentNode);
 

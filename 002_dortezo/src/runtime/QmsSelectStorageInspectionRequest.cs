@@ -16,7 +16,7 @@ namespace dortezo.runtime
                 {
                     // The element is created in the ERP namespace and appended before any child
                     // fields are added.
-                    XmlNode parentNode = soapRequestBodyNode.OwnerDocument.CreateNode(XmlNodeType.Element, "Load_StorageInspectionOrders", QmsTemplates.DorverenNameSpace);
+                    XmlNode parentNode = soapRequestBodyNode.OwnerDocument.CreateNode(XmlNodeType.Element, "Load_StorageInspectionOrders", QmsTemplates.InforNameSpace);
 
                     soapRequestBodyNode.AppendChild(parentNode);
 

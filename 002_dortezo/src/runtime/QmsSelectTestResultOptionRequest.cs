@@ -16,7 +16,7 @@ namespace dortezo.runtime {
             if (soapRequestBodyNode != null && qmsRequest != null && qmsRequest.FirstChild != null) {
                 // Created through the body's document so it can be appended to it.
                 XmlNode temp = soapRequestBodyNode.OwnerDocument.CreateNode(
-                    XmlNodeType.Element, "Load_TestResultOptions", QmsTemplates.DorverenNameSpace);
+                    XmlNodeType.Element, "Load_TestResultOptions", QmsTemplates.InforNameSpace);
                 soapRequestBodyNode.AppendChild(temp);
                 
                 XmlNamespaceManager nsmgr = new XmlNamespaceManager(temp.OwnerDocument.NameTable);

@@ -20,7 +20,7 @@ namespace dortezo.runtime
             if (soapRequestBodyNode != null && qmsRequest != null && qmsRequest.FirstChild != null)
             {
 
-                XmlNode method = soapRequestBodyNode.OwnerDocument.CreateNode(XmlNodeType.Element, "Load_ForSyncStorageInspections", QmsTemplates.DorverenNameSpace);
+                XmlNode method = soapRequestBodyNode.OwnerDocument.CreateNode(XmlNodeType.Element, "Load_ForSyncStorageInspections", QmsTemplates.InforNameSpace);
                 soapRequestBodyNode.AppendChild(method);
 
                 XmlNamespaceManager nsManager = new XmlNamespaceManager(method.OwnerDocument.NameTable);

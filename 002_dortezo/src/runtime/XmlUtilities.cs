@@ -178,7 +178,7 @@ namespace dortezo.runtime
         }
 
         public static void ConvertSoapResponseToQmsResponse(XmlNode soapResponseBodyNode, XmlNode qmsResponseNode, Dictionary<string, string> fields, String responseName,
-            String tablename, String[] bos1, Dictionary<string, string> bos1Fields, String[] bos2, Dictionary<string, string> bos2Fields)
+            String tablename, String[] bos1 = null, Dictionary<string, string> bos1Fields = null, String[] bos2 = null, Dictionary<string, string> bos2Fields = null)
         {
 
             // The response is shaped as responseName/tuple/old/<table>, one table element per SOAP

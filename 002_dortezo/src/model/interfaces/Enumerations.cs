@@ -70,7 +70,7 @@ namespace dortezo.model.interfaces
 	, OpenWorld
 	, Demo
 	, Custom
-	, Unknown
+	, NotSet
 	}
 	#endregion
 }

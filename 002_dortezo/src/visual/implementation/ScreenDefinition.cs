@@ -7,8 +7,7 @@ using dortezo.model.interfaces;
 using dortezo.model.interfaces.def;
 using dortezo.runtime;
 using dortezo.visual.interfaces;
-using dortezo.visual.interfaces.events;
-using dortezo.visual.interfaces.ScreenTypeDefinitions;
+using static dortezo.visual.interfaces.ScreenTypeDefinitions;
 using ScreenDefinitionType = dortezo.visual.interfaces.ScreenTypeDefinitions.ScreenDefinitionType;
 
 namespace dortezo.visual.implementation

@@ -5,7 +5,6 @@ using System.Web;
 using System.Text;
 using System.Collections.Generic;
 using dortezo.model;
-using dortezo.model.sketches.adapter;
 using dortezo.model.interfaces;
 using dortezo.model.interfaces.def;
 using dortezo.model.interfaces.imp;

@@ -112,5 +112,20 @@ namespace dortezo.model.implementations.imp
             }
             return parentNode;
         }
+
+        public String ToXmlString()
+        {
+            throw new NotImplementedException();
+        }
+
+        public XmlNode ToSoapNode(XmlDocument document, XmlNode valueNode, String dorverenNamespace, IBusinessAreaImplementation businessArea, String extraInfo, Int32 number, Boolean createOriginal)
+        {
+            throw new NotImplementedException();
+        }
+
+        public XmlNode FromSoapNode(XmlDocument document, XmlNode valueNode, IBusinessAreaImplementation businessArea)
+        {
+            throw new NotImplementedException();
+        }
     }
 }

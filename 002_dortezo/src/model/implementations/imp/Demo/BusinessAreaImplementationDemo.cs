@@ -5,7 +5,6 @@ using dortezo.model.interfaces.def;
 using dortezo.model.interfaces.imp;
 using dortezo.runtime;
 using System.Collections.Generic;
-using dortezo.model.interfaces.http;
 
 namespace dortezo.model.implementations.imp.Demo
 {
@@ -846,7 +845,7 @@ namespace dortezo.model.implementations.imp.Demo
         /// The name always comes from the referenced definition. Assignments are discarded, so
         /// renaming this area or loading a name has no effect on what Name returns.
         /// </summary>
-        public override string Name
+        public new string Name
         {
             get { return ReferenceBusinessAreaDefinition.Name; }
             set { }

@@ -8,7 +8,6 @@ using System.Xml;
 using System.Xml.Resolvers;
 
 using dortezo.model.interfaces;
-using dortezo.model.implementations.imp.MSSQLServer;
 using dortezo.model.interfaces.def;
 using dortezo.model.interfaces.imp;
 using dortezo.runtime;

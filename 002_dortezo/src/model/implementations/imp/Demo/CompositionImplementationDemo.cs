@@ -8,7 +8,6 @@ using System.Xml;
 using System.Xml.Resolvers;
 
 using dortezo.model.interfaces;
-using dortezo.model.implementations.imp.MSSQLServer;
 using dortezo.model.interfaces.def;
 using dortezo.model.interfaces.imp;
 using dortezo.runtime;
@@ -177,6 +176,16 @@ namespace dortezo.model.implementations.imp.Demo
         {
             get { return referenceCompositionDefinition; }
             set { referenceCompositionDefinition = value; }
+        }
+
+        public void RenameElementImplementation(String id, String newName)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void RemoveElementAreaImplementation(String id)
+        {
+            throw new NotImplementedException();
         }
 
         public XmlNode ToSoapNode(XmlDocument document, XmlNode valueNode, string inforNamespace, IBusinessAreaImplementation businessArea, string extraInfo, int number, bool createOriginal)

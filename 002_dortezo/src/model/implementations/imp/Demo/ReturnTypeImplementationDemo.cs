@@ -3,6 +3,7 @@ using dortezo.model.interfaces.imp;
 using System.Xml;
 using dortezo.model.interfaces.def;
 using dortezo.model.interfaces;
+using dortezo.runtime;
 
 namespace dortezo.model.implementations.imp.Demo {
     /// <summary>

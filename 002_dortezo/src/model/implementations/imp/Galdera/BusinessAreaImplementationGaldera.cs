@@ -2,13 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
-using dortezo.model.implementations.imp.def;
 using dortezo.model.interfaces;
-using dortezo.model.interfaces.agent;
 using dortezo.model.interfaces.def;
 using dortezo.model.interfaces.imp;
-using dortezo.model.interfaces.lsf;
-using dortezo.model.interfaces.m3;
 using dortezo.runtime;
 
 namespace dortezo.model.implementations.imp.Galdera

@@ -193,6 +193,16 @@ namespace dortezo.model.implementations.imp.Galdera
 			return ci;
 		}
 
+		public void RenameElementImplementation(string id, string newName)
+		{
+			throw new NotImplementedException();
+		}
+
+		public void RemoveElementAreaImplementation(string id)
+		{
+			throw new NotImplementedException();
+		}
+
 		public IBusinessAreaImplementation ParentBusinessArea
 		{
 			set { _ParentBusinessArea = value; }

@@ -303,6 +303,16 @@ namespace dortezo.model.implementations.imp.Galdera
             return argumentImplementation;
         }
 
+        public void RenameArgumentImplementation(string id, string newName)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void RemoveArgumentImplementation(string id)
+        {
+            throw new NotImplementedException();
+        }
+
 
         public IReturnTypeImplementation SetReturnTypeImplementation(IReturnTypeDefinition definition)
         {
@@ -671,7 +681,7 @@ namespace dortezo.model.implementations.imp.Galdera
         /// <param name="autoDelta">New way of handling Deltas</param>
         private void HandleReturn(XmlDocument response, string inforNameSpace, XmlNode soapResponseNode, IBusinessAreaImplementation businessArea, XmlNode returnResultNode, Boolean autoDelta)
         {
-            if (referenceMethodDefinition.ReturnTypeDefinition.PrimitiveType != PrimitiveTypes.none)//is PrimitiveType
+            if (referenceMethodDefinition.ReturnTypeDefinition.PrimitiveType != PrimitiveTypes.None)//is PrimitiveType
             {
                 //<xsd:element name="methodNameResponse">
                 var responseNode = response.CreateNode(XmlNodeType.Element, Name + "Response", inforNameSpace);

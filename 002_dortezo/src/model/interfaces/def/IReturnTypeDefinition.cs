@@ -1,0 +1,9 @@
+namespace dortezo.model.interfaces.def
+{
+    /// <summary>
+    /// Represents the definition of an ReturnType.
+    /// </summary>
+    public interface IReturnTypeDefinition : ITypeDefinition
+    {
+    }
+}
