@@ -88,8 +88,9 @@ public partial class TestBusinessArea : System.Web.UI.Page
             if (_isJson)
             {
                 // In JSON mode the whole document comes from the deserializer, replacing the
-                // prepared XmlDocument along with its null resolver.
-                var d = Newtonsoft.Json.JsonConvert.DeserializeXmlNode(TbSoapRequest.Text);
+                // prepared XmlDocument along with its null resolver. The box holds the method
+                // element only, so it is put back into a SOAP envelope as the test files store it.
+                var d = Newtonsoft.Json.JsonConvert.DeserializeXmlNode("{\"soap:Envelope\":{\"@xmlns:soap\":\"http://schemas.xmlsoap.org/soap/envelope/\",\"soap:Body\":" + TbSoapRequest.Text + "}}");
                 xd = d;
             }
             else
