@@ -243,7 +243,7 @@ namespace dortezo.runtime
                 {
                     // IOExceptions during the copy are swallowed, so a failed copy does not stop
                     // the request handling.
-                    DirectoryInfo directoryInfo = CreateSubFolder("Data\\" + this._currentLoggingTempFolder.Parent + "\\" + this._currentLoggingTempFolder.Name);
+                    DirectoryInfo directoryInfo = CreateSubFolder("Data\\" + this._currentLoggingTempFolder.Parent.Name + "\\" + this._currentLoggingTempFolder.Name);
                     foreach (FileInfo fileInfo in this._currentLoggingTempFolder.GetFiles())
                     {
                         fileInfo.CopyTo(System.IO.Path.Combine(directoryInfo.FullName, fileInfo.Name), true);
@@ -265,7 +265,7 @@ namespace dortezo.runtime
             {
                 try
                 {
-                    DirectoryInfo directoryInfo = CreateSubFolder("Communication\\" + this._currentLoggingTempFolder.Parent + "\\" + this._currentLoggingTempFolder.Name);
+                    DirectoryInfo directoryInfo = CreateSubFolder("Communication\\" + this._currentLoggingTempFolder.Parent.Name + "\\" + this._currentLoggingTempFolder.Name);
                     foreach (FileInfo fileInfo in this._currentLoggingTempFolder.GetFiles())
                     {
                         fileInfo.CopyTo(System.IO.Path.Combine(directoryInfo.FullName, fileInfo.Name), true);
@@ -287,7 +287,7 @@ namespace dortezo.runtime
             {
                 try
                 {
-                    DirectoryInfo directoryInfo = CreateSubFolder("Functional\\" + this._currentLoggingTempFolder.Parent + "\\" + this._currentLoggingTempFolder.Name);
+                    DirectoryInfo directoryInfo = CreateSubFolder("Functional\\" + this._currentLoggingTempFolder.Parent.Name + "\\" + this._currentLoggingTempFolder.Name);
                     foreach (FileInfo fileInfo in this._currentLoggingTempFolder.GetFiles())
                     {
                         fileInfo.CopyTo(System.IO.Path.Combine(directoryInfo.FullName, fileInfo.Name), true);

@@ -422,9 +422,9 @@ namespace dortezo.runtime
             if (contextInfo.Properties.ContainsKey("BusinessImplementation")){
                 implementationName = contextInfo.Properties["BusinessImplementation"];
             }
-            else if (currentHttpContext.Application["BusinessImplementation"] != null)
+            else if (currentHttpContext.Application["DefaultBusinessImplementation"] != null)
             {
-                implementationName = (String)currentHttpContext.Application["BusinessImplementation"];
+                implementationName = (String)currentHttpContext.Application["DefaultBusinessImplementation"];
             }
             else
             {
