@@ -1,18 +1,21 @@
 #!/usr/bin/env bash
 # Builds dortezo, lays out the site folder and serves it on 127.0.0.1: fastcgi-mono-server4
-# runs the ASP.NET application behind nginx.
+# runs the ASP.NET application behind nginx, and the PCM server stand-in (stubs/PcmServer)
+# answers the Galdera calls.
 #   bash site.sh start    build, lay out and serve; prints the URL
 #   bash site.sh stop     end what start started, by the PIDs it kept
-# Settings: PORT (default 8080; FastCGI listens on PORT+1), SITE_DIR (default ./site).
+# Settings: PORT (default 8080; FastCGI listens on PORT+1, the PCM stand-in on PORT+2),
+# SITE_DIR (default ./site).
 set -euo pipefail
 cd "$(dirname "$0")"
 PORT=${PORT:-8080}
 FCGI_PORT=$((PORT + 1))
+PCM_PORT=$((PORT + 2))
 SITE_DIR=$(realpath -m "${SITE_DIR:-site}")
 RUN_DIR="$SITE_DIR.run"
 
 stop() {
-    for name in nginx fastcgi; do
+    for name in nginx fastcgi pcm; do
         if [ -f "$RUN_DIR/$name.pid" ]; then
             kill "$(cat "$RUN_DIR/$name.pid")" 2>/dev/null || true
             rm -f "$RUN_DIR/$name.pid"
@@ -35,7 +38,8 @@ if [ -n "$missing" ]; then
     DEBIAN_FRONTEND=noninteractive apt-get install -y -qq $missing
 fi
 
-dotnet build dortezo.csproj -nologo -v quiet
+dotnet build dortezo.csproj -nologo -v quiet -clp:ErrorsOnly
+dotnet build stubs/PcmServer/PcmServer.csproj -nologo -v quiet -clp:ErrorsOnly
 
 stop
 mkdir -p "$SITE_DIR/bin" "$RUN_DIR/logs"
@@ -43,7 +47,8 @@ cp 003_part/src/Masterpage.master 004_runtime/src/Global.asax 005_part/src/*.asp
 mkdir -p "$SITE_DIR/Repository"
 cp Repository/Model.xml "$SITE_DIR/Repository/"
 cp bin/Debug/dortezo.dll bin/Debug/Newtonsoft.Json.dll "$SITE_DIR/bin/"
-sed -e "s|127.0.0.1:8080|127.0.0.1:$PORT|g" Web.config > "$SITE_DIR/Web.config"
+sed -e "s|127.0.0.1:8080|127.0.0.1:$PORT|g" \
+    -e "s|key=\"DefaultPCMPort\" value=\"[0-9]*\"|key=\"DefaultPCMPort\" value=\"$PCM_PORT\"|" Web.config > "$SITE_DIR/Web.config"
 
 cat > "$RUN_DIR/nginx.conf" <<NGINX
 pid $RUN_DIR/nginx.pid;
@@ -70,6 +75,9 @@ http {
 }
 NGINX
 
+nohup mono stubs/PcmServer/bin/Debug/PcmServer.exe 127.0.0.1 $PCM_PORT "$SITE_DIR/Repository/Model.xml" \
+    >"$RUN_DIR/logs/pcm.log" 2>&1 &
+echo $! > "$RUN_DIR/pcm.pid"
 MONO_IOMAP=all nohup fastcgi-mono-server4 --applications=/:"$SITE_DIR" \
     --socket=tcp:127.0.0.1:$FCGI_PORT >"$RUN_DIR/logs/fastcgi.log" 2>&1 &
 echo $! > "$RUN_DIR/fastcgi.pid"

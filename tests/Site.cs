@@ -21,7 +21,7 @@ public sealed class Site : IDisposable
 
     public Site()
     {
-        Port = FreePorts(3);
+        Port = FreePorts(4);
         Folder = Path.Combine(Path.GetTempPath(), "dortezo-site-" + Port);
         Run("start");
     }

@@ -790,9 +790,9 @@ namespace dortezo.model.implementations.imp.Galdera
 
             if (!contextInfo.Properties.ContainsKey("HostName") || string.IsNullOrEmpty(contextInfo.Properties["HostName"]))
             {
-                if (HttpContext.Current.Application["PCMHostname"] != null && !string.IsNullOrEmpty((String)HttpContext.Current.Application["PCMHostname"]))
+                if (HttpContext.Current.Application["DefaultPCMHostName"] != null && !string.IsNullOrEmpty((String)HttpContext.Current.Application["DefaultPCMHostName"]))
                 {
-                    contextInfo.Properties.Add("HostName", (String)HttpContext.Current.Application["PCMHostname"]);
+                    contextInfo.Properties.Add("HostName", (String)HttpContext.Current.Application["DefaultPCMHostName"]);
                 }
                 else
                 {
@@ -802,9 +802,9 @@ namespace dortezo.model.implementations.imp.Galdera
 
             if (!contextInfo.Properties.ContainsKey("Port") || string.IsNullOrEmpty(contextInfo.Properties["Port"]))
             {
-                if (HttpContext.Current.Application["PCMPort"] != null && !string.IsNullOrEmpty((String)HttpContext.Current.Application["PCMPort"]))
+                if (HttpContext.Current.Application["DefaultPCMPort"] != null && !string.IsNullOrEmpty((String)HttpContext.Current.Application["DefaultPCMPort"]))
                 {
-                    contextInfo.Properties.Add("Port", (String)HttpContext.Current.Application["PCMPort"]);
+                    contextInfo.Properties.Add("Port", (String)HttpContext.Current.Application["DefaultPCMPort"]);
                 }
                 else
                 {
