@@ -110,6 +110,12 @@ public sealed class Browser
 
     public string Click(string button, params string[] nameValues)
     {
+        return Submit(nameValues.Concat(new[] { button, "x" }).ToArray());
+    }
+
+    /// <summary>Posts the page back with these fields set, as a button or a postback link does.</summary>
+    public string Submit(params string[] nameValues)
+    {
         Dictionary<string, string> form = new Dictionary<string, string>();
         foreach (Match m in Regex.Matches(Page, "<input type=\"hidden\" name=\"([^\"]+)\" id=\"[^\"]*\" value=\"([^\"]*)\""))
             form[m.Groups[1].Value] = WebUtility.HtmlDecode(m.Groups[2].Value);
@@ -123,7 +129,6 @@ public sealed class Browser
         }
         for (int i = 0; i < nameValues.Length; i += 2)
             form[nameValues[i]] = nameValues[i + 1];
-        form[button] = "x";
         return Page = Send(url, string.Join("&", form.Select(f => f.Key + "=" + Uri.EscapeDataString(f.Value))));
     }
 

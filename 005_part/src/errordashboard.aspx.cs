@@ -114,7 +114,7 @@ public partial class ErrorDashBoard : System.Web.UI.Page
         if (e.CommandName == "Select")
             Execute(requestError.BusinessArea, requestError.PathToSoapRequest);
 
-        var resubmitted = File.Create(requestError.PathToSoapRequest.Substring(0, requestError.PathToSoapRequest.LastIndexOf(@"\")) +
+        var resubmitted = File.Create(Path.GetDirectoryName(requestError.PathToSoapRequest) +
                                               @"\resubmitted");
         resubmitted.Close();
 
@@ -134,7 +134,7 @@ public partial class ErrorDashBoard : System.Web.UI.Page
         if (e.CommandName == "Select")
             Execute(requestError.BusinessArea, requestError.PathToSoapRequest);
 
-        var resubmitted = File.Create(requestError.PathToSoapRequest.Substring(0, requestError.PathToSoapRequest.LastIndexOf(@"\")) +
+        var resubmitted = File.Create(Path.GetDirectoryName(requestError.PathToSoapRequest) +
                                               @"\resubmitted");
         resubmitted.Close();
 
