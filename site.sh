@@ -30,7 +30,7 @@ fi
 [ "${1:-}" = "start" ] || { echo "usage: bash site.sh start|stop" >&2; exit 2; }
 
 missing=""
-for package in mono-complete mono-fastcgi-server4 nginx; do
+for package in mono-complete mono-fastcgi-server4 nginx curl; do
     dpkg -s "$package" >/dev/null 2>&1 || missing="$missing $package"
 done
 if [ -n "$missing" ]; then

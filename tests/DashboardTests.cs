@@ -15,12 +15,6 @@ public class DashboardTests
         this.site = site;
     }
 
-    void Call(string method)
-    {
-        site.Post("Sales.ashx", "<soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body><" + method
-            + " xmlns=\"http://portals.soap.example/\"/></soap:Body></soap:Envelope>");
-    }
-
     /// <summary>Method and request link of each row of a grid, in the order shown.</summary>
     static string[][] Rows(string page, string grid)
     {
@@ -45,11 +39,11 @@ public class DashboardTests
     public void DashboardListsSortsOpensAndResubmitsLoggedErrors()
     {
         site.Get("default.aspx?CLEANUPLOGGING");
-        Call("GetOrder");
-        Call("GetNothing");
+        site.Call("Sales", "GetOrder", "");
+        site.Call("Sales", "GetNothing", "");
         WaitFor(() => Logged("GetNothing").Length == 1);
         Thread.Sleep(1100);
-        Call("GetNowhere");
+        site.Call("Sales", "GetNowhere", "");
         WaitFor(() => Logged("GetNowhere").Length == 1);
 
         Browser browser = new Browser();

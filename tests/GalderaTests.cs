@@ -6,7 +6,6 @@ using Xunit;
 [Collection("site")]
 public class GalderaTests
 {
-    const string Envelope = "<soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body>{0}</soap:Body></soap:Envelope>";
     readonly Site site;
     readonly string customer = Guid.NewGuid().ToString("N");
 
@@ -22,7 +21,7 @@ public class GalderaTests
         if (port > 0)
             context += "<Property><Name>HostName</Name><Value>127.0.0.1</Value></Property><Property><Name>Port</Name><Value>" + port + "</Value></Property>";
         XmlDocument reply = new XmlDocument();
-        reply.LoadXml(site.Post("Sales.ashx", string.Format(Envelope, "<" + method + " xmlns=\"http://portals.soap.example/\"><ContextInfo>" + context + "</ContextInfo>" + arguments + "</" + method + ">")));
+        reply.LoadXml(site.Call("Sales", method, "<ContextInfo>" + context + "</ContextInfo>" + arguments));
         return reply;
     }
 

@@ -19,11 +19,6 @@ public class ServiceTests
         site.Get("default.aspx?CLEANUPLOGGING");
     }
 
-    string Call(string area, string method, string arguments)
-    {
-        return site.Post(area + ".ashx", string.Format(Envelope, "<" + method + " xmlns=\"" + Ns + "\">" + arguments + "</" + method + ">"));
-    }
-
     static string ContextInfo(string name, string value)
     {
         return "<ContextInfo><Property><Name>" + name + "</Name><Value>" + value + "</Value></Property></ContextInfo>";
@@ -49,25 +44,25 @@ public class ServiceTests
         string demoData = Path.Combine(site.Folder, "DemoData", "Sales");
         if (Directory.Exists(demoData)) Directory.Delete(demoData, true);
 
-        Assert.Contains("<CountOrdersResponse>0</CountOrdersResponse>", Call("Sales", "CountOrders", "<Customer>C1</Customer>"));
-        Assert.Contains("<Order><TypeOfChange>InSync</TypeOfChange><BusinessObjectId>0</BusinessObjectId><OrderId>OrderId_0</OrderId><Customer>Customer_0</Customer><OrderDate>1968-01-12T06:12:00</OrderDate><Quantity>0</Quantity><Price>0.0</Price><Delivered>false</Delivered>", Call("Sales", "GetOrder", "<OrderId>1</OrderId>"));
+        Assert.Contains("<CountOrdersResponse>0</CountOrdersResponse>", site.Call("Sales", "CountOrders", "<Customer>C1</Customer>"));
+        Assert.Contains("<Order><TypeOfChange>InSync</TypeOfChange><BusinessObjectId>0</BusinessObjectId><OrderId>OrderId_0</OrderId><Customer>Customer_0</Customer><OrderDate>1968-01-12T06:12:00</OrderDate><Quantity>0</Quantity><Price>0.0</Price><Delivered>false</Delivered>", site.Call("Sales", "GetOrder", "<OrderId>1</OrderId>"));
         XmlDocument orders = new XmlDocument();
-        orders.LoadXml(Call("Sales", "GetOrders", "<Customer>C1</Customer>"));
+        orders.LoadXml(site.Call("Sales", "GetOrders", "<Customer>C1</Customer>"));
         Assert.Equal(new[] { "1", "2", "3" }, orders.GetElementsByTagName("BusinessObjectId").Cast<XmlNode>().Select(n => n.InnerText));
         Assert.Equal(3, orders.GetElementsByTagName("ProcessingInformation").Count);
-        string summary = Call("Sales", "GetOrderSummary", "<Order><OrderId>1</OrderId></Order>");
+        string summary = site.Call("Sales", "GetOrderSummary", "<Order><OrderId>1</OrderId></Order>");
         Assert.Matches("(?s)<OrderSummary><Customer>Customer_0</Customer><MainOrder><TypeOfChange>InSync</TypeOfChange>.*</MainOrder><OrderList><Order>.*</OrderList><ProcessingInformation>", summary);
 
         string kept = Path.Combine(demoData, "GetOrder.xml");
         File.WriteAllText(kept, File.ReadAllText(kept).Replace("OrderId_0", "KeptOrder"));
-        Assert.Contains("<OrderId>KeptOrder</OrderId>", Call("Sales", "GetOrder", "<OrderId>1</OrderId>"));
+        Assert.Contains("<OrderId>KeptOrder</OrderId>", site.Call("Sales", "GetOrder", "<OrderId>1</OrderId>"));
     }
 
     [Fact]
     public void ContextInfoChoosesTheImplementationOrFallsBackToTheDefault()
     {
-        Assert.Contains("<GetOrderResponse", Call("Sales", "GetOrder", ContextInfo("BusinessImplementation", "Demo") + "<OrderId>1</OrderId>"));
-        Assert.Contains("<GetOrderResponse", Call("Sales", "GetOrder", ContextInfo("Company", "200") + "<OrderId>1</OrderId>"));
+        Assert.Contains("<GetOrderResponse", site.Call("Sales", "GetOrder", ContextInfo("BusinessImplementation", "Demo") + "<OrderId>1</OrderId>"));
+        Assert.Contains("<GetOrderResponse", site.Call("Sales", "GetOrder", ContextInfo("Company", "200") + "<OrderId>1</OrderId>"));
     }
 
     [Fact]
@@ -111,7 +106,7 @@ public class ServiceTests
     public void AhrendQuotationConvertsTheDescriptionTextsBeforeTheCall()
     {
         string data = Convert.ToBase64String(Encoding.UTF8.GetBytes("<quotation><description type=\"long\"><text>Zeile1</text></description><description type=\"short\"><text>Kurz</text></description></quotation>"));
-        Assert.Contains("<SaveQuotationResponse", Call("AhrendQuotation", "SaveQuotation", "<Data>" + data + "</Data>"));
+        Assert.Contains("<SaveQuotationResponse", site.Call("AhrendQuotation", "SaveQuotation", "<Data>" + data + "</Data>"));
         XmlDocument input = new XmlDocument();
         input.Load(Path.Combine(LogFolder("Data", "AhrendQuotation", "SaveQuotation"), "SoapInput.xml"));
         XmlNodeList descriptions = input.GetElementsByTagName("description");
@@ -122,7 +117,7 @@ public class ServiceTests
     [Fact]
     public void CharactersAboveTheCutoffAreDroppedFromTheRequest()
     {
-        Call("Sales", "CountOrders", "<Customer>M\u00fcller\u20ac\u6f22</Customer>");
+        site.Call("Sales", "CountOrders", "<Customer>M\u00fcller\u20ac\u6f22</Customer>");
         XmlDocument input = new XmlDocument();
         input.Load(Path.Combine(LogFolder("Data", "Sales", "CountOrders"), "SoapInput.xml"));
         Assert.Equal("M\u00fcller", input.DocumentElement.InnerText);
@@ -134,19 +129,19 @@ public class ServiceTests
     [InlineData("Sales", "GetOrder", "<ContextInfo><Property><Name>BusinessImplementation</Name><Value>Elsewhere</Value></Property></ContextInfo>", "BusinessImplementation unknown")]
     public void FaultsNameWhatWasNotFound(string area, string method, string arguments, string message)
     {
-        Assert.Contains("<soap:Fault><faultcode>soap:Server</faultcode><faultstring>" + message + "</faultstring>", Call(area, method, arguments));
+        Assert.Contains("<soap:Fault><faultcode>soap:Server</faultcode><faultstring>" + message + "</faultstring>", site.Call(area, method, arguments));
     }
 
     [Fact]
     public void CallsAreLoggedAndErrorsLandWhereTheDashboardLooks()
     {
-        Call("Sales", "GetOrders", "<Customer>C1</Customer>");
+        site.Call("Sales", "GetOrders", "<Customer>C1</Customer>");
         string data = LogFolder("Data", "Sales", "GetOrders");
         Assert.Equal(new[] { "SoapInput.xml", "SoapOutput.xml", "trace.txt" }, Directory.GetFiles(data).Select(Path.GetFileName).OrderBy(n => n));
         string functional = LogFolder("Functional", "Sales", "GetOrders");
         Assert.Contains("Description A", File.ReadAllText(Path.Combine(functional, "Errors.txt")));
 
-        Call("Sales", "GetNothing", "");
+        site.Call("Sales", "GetNothing", "");
         string communication = LogFolder("Communication", "Sales", "GetNothing");
         Assert.Equal("Business Area or Method definition not found", File.ReadAllText(Path.Combine(communication, "Errors.txt")));
         Assert.True(File.Exists(Path.Combine(communication, "SoapInput.xml")));

@@ -76,6 +76,13 @@ public sealed class Site : IDisposable
             return client.DownloadString(Url + path);
     }
 
+    /// <summary>Calls a method of an area over SOAP and returns the reply.</summary>
+    public string Call(string area, string method, string arguments)
+    {
+        return Post(area + ".ashx", "<soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body><" + method
+            + " xmlns=\"http://portals.soap.example/\">" + arguments + "</" + method + "></soap:Body></soap:Envelope>");
+    }
+
     public string Post(string path, string body)
     {
         using (WebClient client = new WebClient())
