@@ -29,6 +29,8 @@ public sealed class Site : IDisposable
     public void Dispose()
     {
         Run("stop");
+        Directory.Delete(Folder, true);
+        Directory.Delete(Folder + ".run", true);
     }
 
     void Run(string command)
