@@ -4,6 +4,7 @@
 # answers the Galdera calls.
 #   bash site.sh start    build, lay out and serve; prints the URL
 #   bash site.sh stop     end what start started, by the PIDs it kept
+#   bash site.sh install  install the Debian packages the build, the site and the tests need
 # Settings: PORT (default 8080; FastCGI listens on PORT+1, the PCM stand-in on PORT+2),
 # SITE_DIR (default ./site).
 set -euo pipefail
@@ -23,20 +24,23 @@ stop() {
     done
 }
 
-if [ "${1:-}" = "stop" ]; then
-    stop
-    exit 0
-fi
-[ "${1:-}" = "start" ] || { echo "usage: bash site.sh start|stop" >&2; exit 2; }
+install_packages() {
+    missing=""
+    for package in mono-complete mono-fastcgi-server4 nginx curl; do
+        dpkg -s "$package" >/dev/null 2>&1 || missing="$missing $package"
+    done
+    if [ -n "$missing" ]; then
+        apt-get update -qq
+        DEBIAN_FRONTEND=noninteractive apt-get install -y -qq $missing
+    fi
+}
 
-missing=""
-for package in mono-complete mono-fastcgi-server4 nginx curl; do
-    dpkg -s "$package" >/dev/null 2>&1 || missing="$missing $package"
-done
-if [ -n "$missing" ]; then
-    apt-get update -qq
-    DEBIAN_FRONTEND=noninteractive apt-get install -y -qq $missing
-fi
+case "${1:-}" in
+    stop) stop; exit 0 ;;
+    install) install_packages; exit 0 ;;
+    start) install_packages ;;
+    *) echo "usage: bash site.sh start|stop|install" >&2; exit 2 ;;
+esac
 
 dotnet build dortezo.csproj -nologo -v quiet -clp:ErrorsOnly
 dotnet build stubs/PcmServer/PcmServer.csproj -nologo -v quiet -clp:ErrorsOnly
