@@ -25,14 +25,7 @@ public class DashboardTests
 
     string[] Logged(string method)
     {
-        string folder = Path.Combine(site.Folder, "Logging", "Communication", "Sales");
-        return Directory.Exists(folder) ? Directory.GetDirectories(folder, method + "_*") : new string[0];
-    }
-
-    void WaitFor(System.Func<bool> condition)
-    {
-        for (int i = 0; i < 100 && !condition(); i++)
-            Thread.Sleep(100);
+        return site.LogFolders("Communication", "Sales", method);
     }
 
     [Fact]
@@ -41,10 +34,10 @@ public class DashboardTests
         site.Get("default.aspx?CLEANUPLOGGING");
         site.Call("Sales", "GetOrder", "");
         site.Call("Sales", "GetNothing", "");
-        WaitFor(() => Logged("GetNothing").Length == 1);
+        Site.WaitFor(() => Logged("GetNothing").Length == 1);
         Thread.Sleep(1100);
         site.Call("Sales", "GetNowhere", "");
-        WaitFor(() => Logged("GetNowhere").Length == 1);
+        Site.WaitFor(() => Logged("GetNowhere").Length == 1);
 
         Browser browser = new Browser();
         browser.Open(site.Url + "ErrorDashBoard.aspx");
@@ -61,7 +54,7 @@ public class DashboardTests
         Assert.Contains(rows[1][1], browser.Page);
         string folder = Path.Combine(site.Folder, rows[0][1].Substring(site.Url.Length)).Replace("/SoapInput.xml", "");
         Assert.True(File.Exists(Path.Combine(folder, "resubmitted")));
-        WaitFor(() => Logged("GetNothing").Length == 2);
+        Site.WaitFor(() => Logged("GetNothing").Length == 2);
         Assert.Equal(2, Logged("GetNothing").Length);
     }
 }

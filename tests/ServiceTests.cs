@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text;
-using System.Threading;
 using System.Xml;
 using Xunit;
 
@@ -27,15 +26,10 @@ public class ServiceTests
     /// <summary>The call's folder under Logging/kind/area, once the site has written it after answering.</summary>
     string LogFolder(string kind, string area, string method)
     {
-        string folder = Path.Combine(site.Folder, "Logging", kind, area);
-        for (int i = 0; i < 100; i++)
-        {
-            string found = Directory.Exists(folder) ? Directory.GetDirectories(folder, method + "_*").SingleOrDefault() : null;
-            if (found != null && Directory.GetFiles(found).Length >= 3)
-                return found;
-            Thread.Sleep(100);
-        }
-        throw new Exception("no log folder for " + kind + "/" + area + "/" + method);
+        string[] found = null;
+        Assert.True(Site.WaitFor(() => (found = site.LogFolders(kind, area, method)).Length == 1 && Directory.GetFiles(found[0]).Length >= 3),
+            "no log folder for " + kind + "/" + area + "/" + method);
+        return found[0];
     }
 
     [Fact]

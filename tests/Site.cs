@@ -78,6 +78,21 @@ public sealed class Site : IDisposable
             return client.DownloadString(Url + path);
     }
 
+    /// <summary>The folders that logging left under Logging/kind/area for calls of a method.</summary>
+    public string[] LogFolders(string kind, string area, string method)
+    {
+        string folder = Path.Combine(Folder, "Logging", kind, area);
+        return Directory.Exists(folder) ? Directory.GetDirectories(folder, method + "_*") : new string[0];
+    }
+
+    /// <summary>Waits up to ten seconds for what the site does after it has answered.</summary>
+    public static bool WaitFor(Func<bool> condition)
+    {
+        for (int i = 0; i < 100 && !condition(); i++)
+            System.Threading.Thread.Sleep(100);
+        return condition();
+    }
+
     /// <summary>Calls a method of an area over SOAP and returns the reply.</summary>
     public string Call(string area, string method, string arguments)
     {
