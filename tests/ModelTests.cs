@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Xml;
+using System.Xml.Schema;
 using dortezo.model;
 using dortezo.model.interfaces;
 using dortezo.model.interfaces.def;
@@ -80,6 +81,17 @@ public class ModelTests
         ns.AddNamespace("w", "http://schemas.xmlsoap.org/wsdl/");
         var operations = wsdl.SelectNodes("//w:portType/w:operation", ns).Cast<XmlNode>().Select(o => o.Attributes["name"].Value);
         Assert.Equal(sales.Methods.Values.Select(m => m.Name).OrderBy(n => n), operations.OrderBy(n => n));
+
+        var ownTypes = wsdl.SelectNodes("//*[local-name()='complexType' or local-name()='simpleType']/@name").Cast<XmlNode>().Select(n => n.Value).ToList();
+        foreach (XmlElement element in wsdl.SelectNodes("//*[local-name()='element'][@type]"))
+        {
+            string[] type = element.GetAttribute("type").Split(':');
+            if (element.GetNamespaceOfPrefix(type[0]) == XmlSchema.Namespace)
+                Assert.True(XmlSchemaType.GetBuiltInSimpleType(new XmlQualifiedName(type[1], XmlSchema.Namespace)) != null, element.GetAttribute("name") + " is typed " + type[1]);
+            else
+                Assert.Contains(type[1], ownTypes);
+        }
+        Assert.Equal("s:string", ((XmlElement)wsdl.SelectSingleNode("//*[local-name()='element'][@name='Remarks']")).GetAttribute("type"));
 
         XmlDocument request = sales.GetMethodDefinitionByName("GetOrderSummary").CreateRequest();
         Assert.Equal("Envelope", request.DocumentElement.LocalName);

@@ -905,6 +905,7 @@ namespace dortezo.runtime
             if (type == "tdate") return "date";
             if (type == "ivoid") return "string";
             if (type == "void") return "string";
+            if (type == "text") return "string";
             if (type == "int") return "int";
             return type;
         }
