@@ -63,11 +63,13 @@ public class GalderaTests
     public void LoadByKeyReturnsWhatTheCompanyStored()
     {
         string company = "<Property><Name>Company</Name><Value>300</Value></Property>";
-        Call("Update_Orders", "<Orders>" + Order("Insert", "0", "<OrderId>K</OrderId><Customer>" + customer + "</Customer>") + "</Orders>", site.Port + 2, company);
+        Call("Update_Orders", "<Orders>" + Order("Insert", "0", "<OrderId>" + customer + "</OrderId><Customer>C</Customer><Quantity>7</Quantity>") + "</Orders>", site.Port + 2, company);
 
-        XmlDocument loaded = Call("GetOrders", "<Customer>" + customer + "</Customer>", site.Port + 2, company);
-        Assert.Equal(new[] { "K" }, Values(loaded, "OrderId"));
-        Assert.Empty(Values(Call("GetOrders", "<Customer>" + customer + "</Customer>", site.Port + 2), "OrderId"));
+        XmlDocument loaded = Call("GetOrder", "<OrderId>" + customer + "</OrderId>", site.Port + 2, company);
+        Assert.Equal(new[] { customer }, Values(loaded, "OrderId"));
+        Assert.Equal(new[] { "C" }, Values(loaded, "Customer"));
+        Assert.Equal(new[] { "7" }, Values(loaded, "Quantity"));
+        Assert.Empty(Values(Call("GetOrder", "<OrderId>" + customer + "</OrderId>", site.Port + 2), "OrderId"));
     }
 
     [Fact]
@@ -81,10 +83,12 @@ public class GalderaTests
         Assert.Equal("D", original["OrderId"].InnerText);
     }
 
-    [Fact]
-    public void WithoutHostAndPortTheConfiguredPcmServerIsCalled()
+    [Theory]
+    [InlineData("")]
+    [InlineData("<Property><Name>Port</Name><Value></Value></Property>")]
+    public void WithoutHostAndPortTheConfiguredPcmServerIsCalled(string context)
     {
-        XmlDocument inserted = Call("Update_Orders", "<Orders>" + Order("Insert", "0", "<OrderId>P</OrderId><Customer>" + customer + "</Customer>") + "</Orders>");
+        XmlDocument inserted = Call("Update_Orders", "<Orders>" + Order("Insert", "0", "<OrderId>P</OrderId><Customer>" + customer + "</Customer>") + "</Orders>", 0, context);
         Assert.Equal(new[] { "P" }, Values(inserted, "OrderId"));
     }
 

@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Linq;
 using System.Xml;
 using Xunit;
@@ -37,11 +39,22 @@ public class QmsTests
     [Fact]
     public void UpdateTestDataRunsUpdateTestDataRecords()
     {
-        XmlNode response = Call("UpdateTestData", "<tuple><new><qmptc115><iorn>IO1</iorn><saml>1</saml></qmptc115></new></tuple>").DocumentElement.FirstChild.FirstChild;
+        string order = Guid.NewGuid().ToString("N");
+        XmlNode response = Call("UpdateTestData", "<tuple><new><qmptc115><iorn>" + order + "</iorn><saml>3</saml></qmptc115></new></tuple>").DocumentElement.FirstChild.FirstChild;
         Assert.Equal("UpdateTestDataResponse", response.LocalName);
         XmlNode row = response["tuple"]["old"]["qmptc115"];
         Assert.Equal("InspectionOrder_1", row["iorn"].InnerText);
         Assert.Equal("Instrument_1", row["inst"].InnerText);
+
+        string input = null;
+        Assert.True(Site.WaitFor(() => (input = site.LogFolders("Data", "Quality", "Update_TestDataRecords").Select(f => Path.Combine(f, "SoapInput.xml"))
+            .Where(File.Exists).Select(File.ReadAllText).FirstOrDefault(t => t.Contains(order))) != null), "no SoapInput.xml holds the sent record");
+        XmlDocument converted = new XmlDocument();
+        converted.LoadXml(input);
+        XmlNode record = converted.SelectSingleNode("//*[local-name()='Update_TestDataRecords']/*[local-name()='Delta']/*[local-name()='TestDataRecord']");
+        Assert.Equal("Insert", record["TypeOfChange"].InnerText);
+        Assert.Equal(order, record["InspectionOrder"].InnerText);
+        Assert.Equal("3", record["Sample"].InnerText);
     }
 
     [Fact]

@@ -55,7 +55,7 @@ public class ServiceTests
     [Fact]
     public void ContextInfoChoosesTheImplementationOrFallsBackToTheDefault()
     {
-        Assert.Contains("<GetOrderResponse", site.Call("Sales", "GetOrder", ContextInfo("BusinessImplementation", "Demo") + "<OrderId>1</OrderId>"));
+        Assert.Contains("<faultstring>No order found</faultstring>", site.Call("Sales", "GetOrder", ContextInfo("BusinessImplementation", "Galdera") + "<OrderId>1</OrderId>"));
         Assert.Contains("<GetOrderResponse", site.Call("Sales", "GetOrder", ContextInfo("Company", "200") + "<OrderId>1</OrderId>"));
     }
 

@@ -1,7 +1,7 @@
 // Stand-in for the ERP's PCM server, which can't be had here. It serves the Galdera functions of
 // the model the way MethodImplementationGaldera calls them: one XML request per connection, ended
-// by \r\n, answered by one XML reply ended by \n. It keeps the records that calls send, per company
-// and container tag, and answers reads from them; a function it cannot serve gets <fatalerror>.
+// by \r\n, answered by one XML reply ended by \n. It keeps the records that calls send, per company,
+// library and container tag, and answers reads from them; a function it cannot serve gets <fatalerror>.
 // Usage: PcmServer <address> <port> <Model.xml>
 using System;
 using System.Collections.Generic;
@@ -16,11 +16,16 @@ using System.Xml.Linq;
 
 static class PcmServer
 {
-    /// <summary>What a function returns, read off the model: set, object, primitive, none or composition.</summary>
+    /// <summary>
+    /// What a function returns, read off the model: set, object, primitive, none or composition;
+    /// the tables it reads (all of its library's when null).
+    /// </summary>
     class Function
     {
         public string Kind;
         public string Tag;
+        public string Library;
+        public string[] Tables;
     }
 
     static readonly Dictionary<string, Function> functions = new Dictionary<string, Function>();
@@ -52,13 +57,24 @@ static class PcmServer
             {
                 XElement returns = definition.Descendants("MethodDefinition")
                     .Single(m => (string)m.Attribute("Id") == (string)method.Attribute("ReferenceMethodDefinition")).Element("ReturnDefinition");
-                Function function = new Function { Kind = "none" };
+                Function function = new Function { Kind = "none", Library = (string)area.Attribute("Library") };
                 if (returns != null && !string.IsNullOrEmpty((string)returns.Attribute("PrimitiveType")))
                     function.Kind = "primitive";
                 else if (returns != null && returns.Attribute("ReferenceBusinessObjectDefinition") != null)
-                    function = new Function { Kind = "object", Tag = Tag(area, "BusinessObject", (string)returns.Attribute("ReferenceBusinessObjectDefinition")) };
+                {
+                    // One object is read from the sets that hold it, where updates store their records.
+                    string objectId = (string)returns.Attribute("ReferenceBusinessObjectDefinition");
+                    function.Kind = "object";
+                    function.Tag = Tag(area, "BusinessObject", objectId);
+                    function.Tables = definition.Descendants("BusinessObjectSetDefinition").Where(s => (string)s.Attribute("ReferenceBusinessObjectDefinition") == objectId)
+                        .Select(s => Tag(area, "BusinessObjectSet", (string)s.Attribute("Id"))).Concat(new[] { function.Tag }).ToArray();
+                }
                 else if (returns != null && returns.Attribute("ReferenceBusinessObjectSetDefinition") != null)
-                    function = new Function { Kind = "set", Tag = Tag(area, "BusinessObjectSet", (string)returns.Attribute("ReferenceBusinessObjectSetDefinition")) };
+                {
+                    function.Kind = "set";
+                    function.Tag = Tag(area, "BusinessObjectSet", (string)returns.Attribute("ReferenceBusinessObjectSetDefinition"));
+                    function.Tables = new[] { function.Tag };
+                }
                 else if (returns != null)
                     function.Kind = "composition";
                 functions[((string)area.Attribute("Library")).Insert(5, ".") + "." + (string)method.Attribute("MethodName")] = function;
@@ -123,7 +139,7 @@ static class PcmServer
         Function function;
         if (!functions.TryGetValue(name, out function) || function.Kind == "composition")
             throw new InvalidOperationException("Function " + name + " cannot be served");
-        string company = (string)request.Root.Element("header").Element("baancompany") ?? "";
+        string owner = ((string)request.Root.Element("header").Element("baancompany") ?? "") + "/" + function.Library;
         XElement[] arguments = call.Element("arguments").Elements().ToArray();
 
         XElement messages = null;
@@ -133,14 +149,14 @@ static class PcmServer
             if (arguments.Any(a => a.Attribute("state") != null || (a.HasElements && a.Elements().All(e => e.Name == "rec"))))
             {
                 foreach (XElement argument in arguments.Where(a => a.Attribute("state") != null))
-                    result.Add(Apply(company, argument.Name.LocalName, argument));
+                    result.Add(Apply(owner, argument.Name.LocalName, argument));
                 foreach (XElement set in arguments.Where(a => a.Attribute("state") == null && a.HasElements && a.Elements().All(e => e.Name == "rec")))
-                    result.Add(new XElement(set.Name, set.Elements().Select(r => Apply(company, set.Name.LocalName, r))));
+                    result.Add(new XElement(set.Name, set.Elements().Select(r => Apply(owner, set.Name.LocalName, r))));
             }
             else
             {
-                IEnumerable<XElement> stored = function.Tag != null ? Table(company, function.Tag)
-                    : tables.Where(t => t.Key.StartsWith(company + "/")).SelectMany(t => t.Value);
+                IEnumerable<XElement> stored = function.Tables != null ? function.Tables.SelectMany(t => Table(owner, t))
+                    : tables.Where(t => t.Key.StartsWith(owner + "/")).SelectMany(t => t.Value);
                 List<XElement> found = stored.Where(r => arguments.All(a => r.Element(a.Name) == null || r.Element(a.Name).Value == a.Value)).ToList();
                 if (function.Kind == "set")
                     result.Add(new XElement(function.Tag, found));
@@ -160,17 +176,17 @@ static class PcmServer
     /// Insert stores the record under a new id, Change replaces the fields of the record with its
     /// id, Delete removes it. The reply holds the stored record, InSync; a deleted one is left out.
     /// </summary>
-    static XElement Apply(string company, string tag, XElement record)
+    static XElement Apply(string owner, string tag, XElement record)
     {
-        List<XElement> table = Table(company, tag);
+        List<XElement> table = Table(owner, tag);
         string id = (string)record.Attribute("id");
         XElement[] fields = record.Elements().Where(e => e.Name != "origRec").ToArray();
         XElement stored = table.FirstOrDefault(r => (string)r.Attribute("id") == id);
         switch ((string)record.Attribute("state"))
         {
             case "Insert":
-                lastIds[company + "/" + tag] = lastIds.TryGetValue(company + "/" + tag, out int last) ? last + 1 : 1;
-                stored = new XElement("rec", new XAttribute("id", lastIds[company + "/" + tag]), new XAttribute("state", "InSync"), fields);
+                lastIds[owner + "/" + tag] = lastIds.TryGetValue(owner + "/" + tag, out int last) ? last + 1 : 1;
+                stored = new XElement("rec", new XAttribute("id", lastIds[owner + "/" + tag]), new XAttribute("state", "InSync"), fields);
                 table.Add(stored);
                 break;
             case "Change":
@@ -195,11 +211,11 @@ static class PcmServer
         return new XElement(record.Name, stored.Attributes(), stored.Elements());
     }
 
-    static List<XElement> Table(string company, string tag)
+    static List<XElement> Table(string owner, string tag)
     {
         List<XElement> table;
-        if (!tables.TryGetValue(company + "/" + tag, out table))
-            tables[company + "/" + tag] = table = new List<XElement>();
+        if (!tables.TryGetValue(owner + "/" + tag, out table))
+            tables[owner + "/" + tag] = table = new List<XElement>();
         return table;
     }
 

@@ -792,7 +792,7 @@ namespace dortezo.model.implementations.imp.Galdera
             {
                 if (HttpContext.Current.Application["DefaultPCMHostName"] != null && !string.IsNullOrEmpty((String)HttpContext.Current.Application["DefaultPCMHostName"]))
                 {
-                    contextInfo.Properties.Add("HostName", (String)HttpContext.Current.Application["DefaultPCMHostName"]);
+                    contextInfo.Properties["HostName"] = (String)HttpContext.Current.Application["DefaultPCMHostName"];
                 }
                 else
                 {
@@ -804,7 +804,7 @@ namespace dortezo.model.implementations.imp.Galdera
             {
                 if (HttpContext.Current.Application["DefaultPCMPort"] != null && !string.IsNullOrEmpty((String)HttpContext.Current.Application["DefaultPCMPort"]))
                 {
-                    contextInfo.Properties.Add("Port", (String)HttpContext.Current.Application["DefaultPCMPort"]);
+                    contextInfo.Properties["Port"] = (String)HttpContext.Current.Application["DefaultPCMPort"];
                 }
                 else
                 {
