@@ -77,7 +77,7 @@ static class PcmServer
                 }
                 else if (returns != null)
                     function.Kind = "composition";
-                functions[((string)area.Attribute("Library")).Insert(5, ".") + "." + (string)method.Attribute("MethodName")] = function;
+                functions[function.Library.Insert(5, ".") + "." + (string)method.Attribute("MethodName")] = function;
             }
         }
     }
@@ -185,8 +185,9 @@ static class PcmServer
         switch ((string)record.Attribute("state"))
         {
             case "Insert":
-                lastIds[owner + "/" + tag] = lastIds.TryGetValue(owner + "/" + tag, out int last) ? last + 1 : 1;
-                stored = new XElement("rec", new XAttribute("id", lastIds[owner + "/" + tag]), new XAttribute("state", "InSync"), fields);
+                string key = owner + "/" + tag;
+                lastIds[key] = lastIds.TryGetValue(key, out int last) ? last + 1 : 1;
+                stored = new XElement("rec", new XAttribute("id", lastIds[key]), new XAttribute("state", "InSync"), fields);
                 table.Add(stored);
                 break;
             case "Change":
