@@ -56,5 +56,10 @@ public class DashboardTests
         Assert.True(File.Exists(Path.Combine(folder, "resubmitted")));
         Site.WaitFor(() => Logged("GetNothing").Length == 2);
         Assert.Equal(2, Logged("GetNothing").Length);
+
+        string functional = Rows(browser.Page, "DgFunctional")[0][1];
+        browser.Submit("__EVENTTARGET", "ctl00$ContentPlaceHolder1$DgFunctional", "__EVENTARGUMENT", "Select$0");
+        Assert.Contains(functional, browser.Page);
+        Assert.False(File.Exists(Path.Combine(site.Folder, functional.Substring(site.Url.Length)).Replace("SoapInput.xml", "resubmitted")));
     }
 }

@@ -81,6 +81,10 @@ public class GalderaTests
         Assert.Equal("Order", original.ParentNode.LocalName);
         Assert.Equal("InSync", original["TypeOfChange"].InnerText);
         Assert.Equal("D", original["OrderId"].InnerText);
+
+        XmlDocument refused = Call("Update_Orders", "<Orders>" + Order("Change", "987654", "<OrderId>E</OrderId>") + "</Orders>", site.Port + 2, "<Property><Name>AutoDelta</Name><Value>true</Value></Property>");
+        Assert.Equal("Record 987654 of orders not found", refused.GetElementsByTagName("Description").Cast<XmlNode>().Single().InnerText);
+        Assert.Equal("E", refused.GetElementsByTagName("Original").Cast<XmlNode>().Single()["OrderId"].InnerText);
     }
 
     [Theory]

@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Xml;
 using Xunit;
 
 [Collection("site")]
@@ -60,6 +61,30 @@ public class PageTests
         Assert.Matches("<td>OrderDate</td><td>\\s*<span[^>]*>DateTime</span>\\s*</td><td>\\s*<span[^>]*>DATE</span>\\s*</td><td>\\s*<span[^>]*>tcdate</span>\\s*</td><td>\\s*<span[^>]*>odat</span>", page);
         Assert.Matches("<td>Orders</td><td>\\s*<span[^>]*>Order</span>\\s*</td><td>\\s*<span[^>]*>tdsls400</span>", page);
         Assert.Matches("<td>OrderList</td><td>\\s*<span[^>]*>Orders</span>", page);
+    }
+
+    [Fact]
+    public void BusinessAreaDocumentationShowsAnAreaWithoutGalderaImplementation()
+    {
+        string modelFile = Path.Combine(site.Folder, "Repository", "Model.xml");
+        string shipped = File.ReadAllText(modelFile);
+        XmlDocument model = new XmlDocument();
+        model.LoadXml(shipped);
+        XmlNode galdera = model.SelectSingleNode("//BusinessAreaImplementation[@Id='qualityGaldera']");
+        galdera.ParentNode.RemoveChild(galdera);
+        model.Save(modelFile);
+        try
+        {
+            site.Get("default.aspx");
+            string page = site.Get("BusinessAreaDocumentation.aspx?BusinessArea=quality");
+            Assert.Matches("<td>InspectionOrder</td><td>\\s*<span[^>]*>String</span>", page);
+            Assert.Matches("<td>TestDataRecords</td><td>\\s*<span[^>]*>TestDataRecord</span>", page);
+        }
+        finally
+        {
+            File.WriteAllText(modelFile, shipped);
+            site.Get("default.aspx");
+        }
     }
 
     [Theory]

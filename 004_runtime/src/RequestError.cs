@@ -62,7 +62,9 @@ namespace App_Code
                         if (methodFolderInfo.GetFiles("resubmitted").Length == 0)
                         {
                             System.IO.FileInfo[] errorInfoArray = methodFolderInfo.GetFiles("Errors.txt");
-                            if (errorInfoArray.Length > 0)
+                            // A folder without a request or without an underscore in its name is
+                            // not a logged call and is passed over.
+                            if (errorInfoArray.Length > 0 && methodFolderInfo.GetFiles("SoapInput.xml").Length > 0 && methodFolderInfo.Name.Contains("_"))
                             {
                                 RequestError requestError = new RequestError();
                                 System.IO.TextReader errorReader = errorInfoArray[0].OpenText();
@@ -71,10 +73,8 @@ namespace App_Code
                                 requestError.Error = errorReader.ReadToEnd();
                                 errorReader.Close();
                                 // Keeps the folder name up to its last underscore, so
-                                // "GetOrder_42" gives "GetOrder". A name with no underscore makes
-                                // LastIndexOf return -1 and Substring throw.
+                                // "GetOrder_42" gives "GetOrder".
                                 requestError.Method = methodFolderInfo.Name.Substring(0, methodFolderInfo.Name.LastIndexOf("_"));
-                                // Throws when Errors.txt exists without SoapInput.xml.
                                 requestError.PathToSoapRequest = requestInfoArray[0].FullName;
                                 requestError.TimeStamp = errorInfoArray[0].LastWriteTime;
                                 soapRequests.Add(requestError);

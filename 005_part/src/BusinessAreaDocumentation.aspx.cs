@@ -173,10 +173,12 @@ public partial class BusinessAreaDocumentation : System.Web.UI.Page
                     // The outer row's data item is reached through the nested grid's
                     // BindingContainer, which is the business object row being bound.
                     IBusinessObjectDefinition businessObjectDefinition = ((GridViewRow)(((Control)sender).BindingContainer)).DataItem as IBusinessObjectDefinition;
-                    // The casts throw if the business object or field has no Galdera implementation,
-                    // or if the implementation is of another type.
-                    BusinessObjectImplementationGaldera bodbGaldera = (BusinessObjectImplementationGaldera)_businessAreaImplementationGaldera.GetBusinessObjectImplementation(businessObjectDefinition.Id);
-                    FieldImplementationGaldera fGaldera = (FieldImplementationGaldera)bodbGaldera.GetFieldImplementation(f.Id);
+                    // Without a Galdera implementation of the area, business object or field, the
+                    // Galdera columns stay empty.
+                    BusinessObjectImplementationGaldera bodbGaldera = _businessAreaImplementationGaldera == null ? null : _businessAreaImplementationGaldera.GetBusinessObjectImplementation(businessObjectDefinition.Id) as BusinessObjectImplementationGaldera;
+                    FieldImplementationGaldera fGaldera = bodbGaldera == null ? null : bodbGaldera.GetFieldImplementation(f.Id) as FieldImplementationGaldera;
+                    if (fGaldera == null)
+                        return;
 
                     lblType = e.Row.FindControl("LblBaseDomain") as Label;
                     if (lblType != null)
@@ -231,7 +233,7 @@ public partial class BusinessAreaDocumentation : System.Web.UI.Page
 
     /// <summary>
     /// Shows the referenced business object and the Galdera main table for each set. If the set has no
-    /// Galdera implementation, or no area implementation was found, this fails.
+    /// Galdera implementation, or no area implementation was found, the table stays empty.
     /// </summary>
     protected void DgBusinessObjectSet_RowDataBound(object sender, GridViewRowEventArgs e)
     {
@@ -239,14 +241,14 @@ public partial class BusinessAreaDocumentation : System.Web.UI.Page
         {
             var bos = e.Row.DataItem as IBusinessObjectSetDefinition;
 
-            var bosGaldera =(BusinessObjectSetImplementationGaldera)_businessAreaImplementationGaldera.GetBusinessObjectSetImplementation(bos.Id);
+            var bosGaldera = _businessAreaImplementationGaldera == null ? null : _businessAreaImplementationGaldera.GetBusinessObjectSetImplementation(bos.Id) as BusinessObjectSetImplementationGaldera;
 
             var lblType = e.Row.FindControl("LblBusinessObject") as Label;
             if (lblType != null)
                 lblType.Text = bos.ReferenceBusinessObjectDefinition.Name;
 
             lblType = e.Row.FindControl("LblTable") as Label;
-            if (lblType != null)
+            if (lblType != null && bosGaldera != null)
                 lblType.Text = bosGaldera.MainTable;
         }
     }

@@ -32,9 +32,9 @@ public partial class TestBusinessArea : System.Web.UI.Page
             var model = (Model)Application["SolutionModel"];
             if (s != null)
             {
-                // The dictionary indexer throws if the area name is unknown; it does not return
-                // null.
-                var bad = model.Definition.RuntimeBusinessAreaDefinitions[s];
+                // An unknown area name leaves the page without an area.
+                IBusinessAreaDefinition bad;
+                model.Definition.RuntimeBusinessAreaDefinitions.TryGetValue(s, out bad);
                 _currentBusinessAreaDefinition = bad;
                 Session.Add("CurrentBusinessAreaDefinition", bad);
 
@@ -80,6 +80,8 @@ public partial class TestBusinessArea : System.Web.UI.Page
 
     protected void BtnSaveCurrentTestFileOnClick(object sender, EventArgs e)
     {
+        if (_currentBusinessAreaDefinition == null)
+            return;
         // Text shorter than 10 characters is ignored, both when saving and when executing.
         if (TbSoapRequest.Text.Length >= 10)
         {
@@ -104,6 +106,8 @@ public partial class TestBusinessArea : System.Web.UI.Page
 
     protected void BtnCreateTestFileOnClick(object sender, EventArgs e)
     {
+        if (_currentBusinessAreaDefinition == null)
+            return;
         foreach (KeyValuePair<string, IMethodDefinition> m in _currentBusinessAreaDefinition.Methods)
         {
             var x = m.Value.CreateRequest();
@@ -114,12 +118,13 @@ public partial class TestBusinessArea : System.Web.UI.Page
     }
 
     /// <summary>
-    /// The id has one-second resolution with unpadded parts, for example 2024_3_5_9_7_2. Two saves
-    /// within the same second produce the same id.
+    /// The id has one-millisecond resolution with unpadded parts, all read from one moment, for
+    /// example 2024_3_5_9_7_2_815.
     /// </summary>
     protected string CreateUniqueId()
     {
-        return string.Format("{0}_{1}_{2}_{3}_{4}_{5}", System.DateTime.Now.Year, System.DateTime.Now.Month, System.DateTime.Now.Day, System.DateTime.Now.Hour, System.DateTime.Now.Minute, System.DateTime.Now.Second);
+        var now = System.DateTime.Now;
+        return string.Format("{0}_{1}_{2}_{3}_{4}_{5}_{6}", now.Year, now.Month, now.Day, now.Hour, now.Minute, now.Second, now.Millisecond);
     }
 
     protected void BtnExecuteOnClick(object sender, EventArgs e)

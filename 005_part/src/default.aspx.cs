@@ -146,10 +146,11 @@ public partial class Default : System.Web.UI.Page
 				businessAreaString += "</TR>";
 
 			}
+			// Each area's table is closed after its row.
+			businessAreaString += "</TBODY>";
+			businessAreaString += "</TABLE>";
 		}
 
-		businessAreaString += "</TBODY>";
-		businessAreaString += "</TABLE>";
 		businessAreaString += "<BR><h4>";
 		businessAreaString += "<p><a href=\"SolutionDocumentation.aspx\" Target=\"_self\">Solution documentation</a></p>";
 		businessAreaString += "<p><a href=\"ErrorDashBoard.aspx\" Target=\"_self\">Error Dashboard.aspx</a></p></h4>";
@@ -169,8 +170,7 @@ public partial class Default : System.Web.UI.Page
 			{
 				businessAreaString += "<TD><A href='" + modelBusinessArea.Key + ".ashx?WSDL'>" + modelBusinessArea.Key + " WSDL File</TD>";
 			}
-			businessAreaString += "<TR>";
-			businessAreaString += "<TD>" + modelBusinessArea.Key + "</TD>";
+			businessAreaString += "</TR>";
 		}
 		return businessAreaString;
 	}

@@ -111,8 +111,9 @@ public partial class ErrorDashBoard : System.Web.UI.Page
         var CommandIndex = Convert.ToInt32(e.CommandArgument);
         var requestError = (RequestError)_functionalLines[CommandIndex];
 
-        if (e.CommandName == "Select")
-            Execute(requestError.BusinessArea, requestError.PathToSoapRequest);
+        // A resubmission that fails again is not marked as resubmitted.
+        if (e.CommandName == "Select" && Execute(requestError.BusinessArea, requestError.PathToSoapRequest) != string.Empty)
+            return;
 
         var resubmitted = File.Create(Path.GetDirectoryName(requestError.PathToSoapRequest) +
                                               @"\resubmitted");
@@ -131,8 +132,9 @@ public partial class ErrorDashBoard : System.Web.UI.Page
         var commandIndex = Convert.ToInt32(e.CommandArgument);
         var requestError = (RequestError)_communicationLines[commandIndex];
 
-        if (e.CommandName == "Select")
-            Execute(requestError.BusinessArea, requestError.PathToSoapRequest);
+        // A resubmission that fails again is not marked as resubmitted.
+        if (e.CommandName == "Select" && Execute(requestError.BusinessArea, requestError.PathToSoapRequest) != string.Empty)
+            return;
 
         var resubmitted = File.Create(Path.GetDirectoryName(requestError.PathToSoapRequest) +
                                               @"\resubmitted");
@@ -171,6 +173,7 @@ public partial class ErrorDashBoard : System.Web.UI.Page
             var responseDocument = new System.Xml.XmlDocument();
             responseDocument.XmlResolver = null;
             responseDocument.Load(wsResponse.GetResponseStream());
+            wsResponse.Close();
 
             var toReturn = string.Empty;
             if (responseDocument.DocumentElement != null && responseDocument.DocumentElement.LastChild != null && responseDocument.DocumentElement.LastChild.LastChild != null &&

@@ -43,9 +43,7 @@ namespace dortezo.model {
         }
 
         /// <summary>
-        /// Only the outer key counts are compared, so an inner dictionary in other with extra
-        /// entries still counts as equal. Each value is checked with ContainsValue and each key
-        /// with ContainsKey separately, so the pair itself is not compared. A null other throws.
+        /// Equal when both hold the same key pairs with equal values. A null other throws.
         /// </summary>
         public bool Equals(DoubleKeyDictionary<K, T, V> other) {
             if (m_outerDictionary.Keys.Count != other.m_outerDictionary.Keys.Count)
@@ -60,10 +58,12 @@ namespace dortezo.model {
                 if (dictContainsAllElements == false)
                     break;
                 val = other.m_outerDictionary[entry.Key];
+                if (val.Count != entry.Value.Count)
+                    dictContainsAllElements = false;
                 foreach (KeyValuePair<T, V> innerEntry in entry.Value) {
-                    if (val.ContainsValue(innerEntry.Value) == false)
-                        dictContainsAllElements = false;
                     if (val.ContainsKey(innerEntry.Key) == false)
+                        dictContainsAllElements = false;
+                    else if (EqualityComparer<V>.Default.Equals(val[innerEntry.Key], innerEntry.Value) == false)
                         dictContainsAllElements = false;
                 }
                 if (dictContainsAllElements == false)

@@ -103,7 +103,8 @@ namespace dortezo.model
                 XmlAttribute implementationType;
                 foreach (XmlNode childNode in businessAreaImplementations.ChildNodes)
                 {
-                    implementationType = childNode.Attributes["ImplementationType"];
+                    // A comment or text node has no attributes, so it is skipped as untyped.
+                    implementationType = childNode.Attributes?["ImplementationType"];
                     if (implementationType != null)
                     {
                         // Compares against the enum name as text, case-sensitive, so the attribute
@@ -111,7 +112,7 @@ namespace dortezo.model
                         if (implementationType.Value.Equals(BusinessImplementationType.Galdera.ToString()))
                         {
                             businessArea = new implementations.imp.Galdera.BusinessAreaImplementationGaldera(childNode, this.SolutionModel, null, logging);
-                            _BusinessAreaImplementations.Add(businessArea.Id, businessArea);
+                            businessAreas.Add(businessArea.Id, businessArea);
                             // Resolved after the Add, so a failing lookup still leaves the entry
                             // in the dictionary.
                             businessArea.ReferenceBusinessAreaDefinition = modelDefinition.GetBusinessAreaDefinition(businessArea.ReferenceBusinessAreaDefinitionId);
@@ -128,7 +129,7 @@ namespace dortezo.model
                        else if (implementationType.Value.Equals(BusinessImplementationType.Demo.ToString()))
                        {
                            businessArea = new implementations.imp.Demo.BusinessAreaImplementationDemo(childNode, this.SolutionModel, null, logging);
-                           _BusinessAreaImplementations.Add(businessArea.Id, businessArea);
+                           businessAreas.Add(businessArea.Id, businessArea);
                            businessArea.ReferenceBusinessAreaDefinition = modelDefinition.GetBusinessAreaDefinition(businessArea.ReferenceBusinessAreaDefinitionId);
                            businessArea.ReferenceBusinessAreaDefinitionId = businessArea.ReferenceBusinessAreaDefinitionId;
                            // Demo areas take their name from the referenced definition; this

@@ -79,10 +79,11 @@ namespace dortezo.model {
                 _ScreenDefinitions = new Dictionary<string, IScreenDefinition>();
             }
 
-            // This checks the name against the keys, but entries are keyed by Id, so a repeated
-            // name is still added under a new Id.
-            if (_ScreenDefinitions.ContainsKey(nameValue)) {
-                return null;
+            // Entries are keyed by Id, so the name is checked against each screen's Name.
+            foreach (IScreenDefinition screenDefinition in _ScreenDefinitions.Values) {
+                if (screenDefinition.Name == nameValue) {
+                    return null;
+                }
             }
 
             // The parameterless ScreenDefinition constructor is expected to assign the Id that

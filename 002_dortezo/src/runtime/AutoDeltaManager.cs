@@ -107,9 +107,8 @@ namespace dortezo.runtime
 
         private static bool IsUnChanged(XmlNode node)
         {
-            // SelectSingleNode on an element gives an element, and its Value is null, so this is
-            // only true when TypeOfChange is selected as a node type that has a value.
-            return node.SelectSingleNode("TypeOfChange") != null && node.SelectSingleNode("TypeOfChange").Value == "InSync";
+            // SelectSingleNode on an element gives an element, whose text is its InnerText.
+            return node.SelectSingleNode("TypeOfChange") != null && node.SelectSingleNode("TypeOfChange").InnerText == "InSync";
         }
 
         private static bool IsBusinessObject(XmlNode node)

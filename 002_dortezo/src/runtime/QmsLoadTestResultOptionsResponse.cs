@@ -21,8 +21,8 @@ namespace dortezo.runtime
                     Dictionary<string, string> dictburTODicb = new Dictionary<string, string>();
                     dictburTODicb.Add("item", "OptionSet");
                     dictburTODicb.Add("reli", "Option");
-                    dictburTODicb.Add("cntr", "Description");
-                    dictburTODicb.Add("dsca", "OptionType");
+                    dictburTODicb.Add("cntr", "OptionType");
+                    dictburTODicb.Add("dsca", "Description");
 
                     XmlUtilities.ConvertSoapResponseToQmsResponse(soapResponseBodyNode, qmsResponseNode,
                                                            dictburTODicb, "SelectTestResultOptionResponse", "qmptc014", null, null, null, null);

@@ -63,11 +63,11 @@ namespace dortezo.runtime
 
         public string GetMethodNameFromSoapRequest(XmlDocument document)
         {
-            // Returns the qualified name of the first element in the body, so a prefix is kept in
+            // Returns the local name of the first element in the body, so a prefix is left out of
             // the file name.
             if (document != null && document.DocumentElement != null && document.DocumentElement.FirstChild != null && document.DocumentElement.FirstChild.FirstChild != null)
             {
-                return document.DocumentElement.FirstChild.FirstChild.Name;
+                return document.DocumentElement.FirstChild.FirstChild.LocalName;
             }
             return "";
         }

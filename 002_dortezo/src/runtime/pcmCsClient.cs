@@ -159,6 +159,8 @@ namespace dortezo.runtime
 			// calls at once.
 			mParentThread = System.Threading.Thread.CurrentThread;
 			mRequestXml = xml;
+			// An error of an earlier call on this instance must not fail this one.
+			mResultingException = null;
 
 
 			Thread thread = new Thread(new ThreadStart(DoExecute));
@@ -182,9 +184,10 @@ namespace dortezo.runtime
 				{
 					if (thread.IsAlive)
 					{
-						// Interrupt only ends the worker if it is blocked in a wait or sleep; the
-						// socket itself is left as it is.
+						// Interrupt only ends the worker if it is blocked in a wait or sleep, so the
+						// socket is closed too, which ends a blocked connect or receive.
 						thread.Interrupt();
+						if (mCommunicationSocket != null) mCommunicationSocket.Close();
 					}
 
 					throw new PCMTimeoutException(string.Format("Timeout occurred in request to '{0}:{1}'", mDestinationEndPoint.Address.ToString(), mDestinationEndPoint.Port));
@@ -236,7 +239,11 @@ namespace dortezo.runtime
 			try
 			{
 				DateTime t1 = DateTime.Now;
-				mCommunicationSocket.Connect(mDestinationEndPoint);
+				// The connect waits at most ConnectionTimeoutMs.
+				IAsyncResult connecting = mCommunicationSocket.BeginConnect(mDestinationEndPoint, null, null);
+				if (!connecting.AsyncWaitHandle.WaitOne(mConnectionTimeoutMs))
+					throw new SocketException((int)SocketError.TimedOut);
+				mCommunicationSocket.EndConnect(connecting);
 				DateTime t2 = DateTime.Now;
              
 				
@@ -272,6 +279,10 @@ namespace dortezo.runtime
 			{
 				mResultingException = ex;
 
+			}
+			finally
+			{
+				mCommunicationSocket.Close();
 			}
 		}
 		//  DoExecute
@@ -326,14 +337,15 @@ namespace dortezo.runtime
 			bool endOfResponse = false;
 			while (!endOfResponse)
 			{
-				// Receive blocks; a return of 0 means the peer closed the connection.
+				// Receive blocks; a return of 0 means the peer closed the connection, which also
+				// ends the reply.
 				bytesReceived = mCommunicationSocket.Receive(responseBuffer);
 				if (bytesReceived > 0)
 				{
 					responseStream.Write(responseBuffer, 0, bytesReceived);
 				}
 
-				endOfResponse = CheckForEndOfResponse(responseBuffer, bytesReceived);
+				endOfResponse = bytesReceived == 0 || CheckForEndOfResponse(responseBuffer, bytesReceived);
 				if (!endOfResponse)
 				{
 					// A short pause before the next read keeps the loop from spinning.
@@ -432,6 +444,9 @@ namespace dortezo.runtime
 		public string OLD_Execute(string xml)
 		{
 			this.RequestXML = xml;
+			// A reply of an earlier call on this instance is not returned again.
+			this.ready = false;
+			this.ResponseXML = null;
 			try
 			{
 				DestinationSocket = new Socket(DestinationEndPoint.AddressFamily, SocketType.Stream, ProtocolType.Tcp);
@@ -529,9 +544,10 @@ namespace dortezo.runtime
 				return;
 			}
 
-			DestinationSocket.BeginReceive(RemoteBuffer, 0, RemoteBuffer.Length, SocketFlags.None, new AsyncCallback(this.OnResponseReceive), DestinationSocket);
-			// Clears the flag while another receive is pending, so the caller keeps waiting.
+			// Clears the flag before another receive is started, so the caller keeps waiting and a
+			// receive that ends at once is not overwritten.
 			this.ready = false;
+			DestinationSocket.BeginReceive(RemoteBuffer, 0, RemoteBuffer.Length, SocketFlags.None, new AsyncCallback(this.OnResponseReceive), DestinationSocket);
 		}
 		public void Dispose()
 		{
@@ -547,8 +563,8 @@ namespace dortezo.runtime
 				this.DestinationSocket.Close();
 			}
 			this.DestinationSocket = null;
-			this.DestinationEndPoint = null;
-			// Sets ready so that any caller waiting in OLD_Execute is released.
+			// The endpoint is kept for later calls. Sets ready so that any caller waiting in
+			// OLD_Execute is released.
 			this.ready = true;
 		}
 	}

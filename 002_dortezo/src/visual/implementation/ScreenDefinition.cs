@@ -238,7 +238,7 @@ namespace dortezo.visual.implementation
 
         public IScreenPartDefinition GetScreenPartDefinition(string id)
         {
-            if (_ScreenPartDefinitions.ContainsKey(id))
+            if (_ScreenPartDefinitions != null && _ScreenPartDefinitions.ContainsKey(id))
             {
                 IScreenPartDefinition screenPartDefinition;
                 _ScreenPartDefinitions.TryGetValue(id, out screenPartDefinition);
@@ -300,7 +300,7 @@ namespace dortezo.visual.implementation
 
         public IControlDefinition GetControlDefinition(string id)
         {
-            if (_ControlDefinitions.ContainsKey(id))
+            if (_ControlDefinitions != null && _ControlDefinitions.ContainsKey(id))
             {
                 IControlDefinition ControlDefinition;
                 _ControlDefinitions.TryGetValue(id, out ControlDefinition);

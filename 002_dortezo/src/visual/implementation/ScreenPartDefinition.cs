@@ -297,7 +297,7 @@ namespace dortezo.visual.implementation
         /// </summary>
         public IScreenPartDefinition GetScreenPartDefinition(string id)
         {
-            if (_ScreenPartDefinitions.ContainsKey(id))
+            if (_ScreenPartDefinitions != null && _ScreenPartDefinitions.ContainsKey(id))
             {
                 IScreenPartDefinition screenPartDefinition;
                 _ScreenPartDefinitions.TryGetValue(id, out screenPartDefinition);
@@ -371,7 +371,7 @@ namespace dortezo.visual.implementation
         /// </summary>
         public IControlDefinition GetControlDefinition(string id)
         {
-            if (_ControlDefinitions.ContainsKey(id))
+            if (_ControlDefinitions != null && _ControlDefinitions.ContainsKey(id))
             {
                 IControlDefinition screenDefinition;
                 _ControlDefinitions.TryGetValue(id, out screenDefinition);

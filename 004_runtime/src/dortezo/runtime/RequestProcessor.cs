@@ -3,6 +3,7 @@ using System.IO;
 using System.Xml;
 using System.Web;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Collections.Generic;
 using dortezo.model;
 using dortezo.model.interfaces;
@@ -118,7 +119,9 @@ namespace dortezo.runtime
             }
             else
             {
-                // Get the business area definition from the model and check
+                // Get the business area definition from the model and check; a handler that is
+                // reused must not keep the area of its previous request.
+                currentBusinessAreaDefinition = null;
                 try
                 {
                     if (businessAreaName.StartsWith("Gateway"))
@@ -151,7 +154,12 @@ namespace dortezo.runtime
                     }
                     catch (Exception ex)
                     {
-
+                        // A body that is not a SOAP envelope still gets the fault, in a new one.
+                        XmlDocument faultDoc = new XmlDocument();
+                        faultDoc.LoadXml(GetSoapStart() + GetSoapEnd());
+                        SoapUtilities.CreateErrorSoapResponse(faultDoc, "Server", "BusinessArea Not found:" + businessAreaName);
+                        context.Response.ContentType = "text/xml";
+                        context.Response.Write(faultDoc.InnerXml);
                     }
                 }
 
@@ -236,8 +244,9 @@ namespace dortezo.runtime
                         String endcodedContent = doc.DocumentElement.LastChild.InnerText.Trim();
                         doc.DocumentElement.LastChild.InnerText = "";
 
-                        //remove line ends which are caused by the pretty print and the \r\n
-                        doc.DocumentElement.LastChild.InnerXml = SoapUtilities.DoubleDecodeStringFromBase64(endcodedContent).Replace("\r\n", "").Replace("    ", "").Replace("<?xml version=\"1.0\" encoding=\"utf-8\"?>", "");
+                        //remove line ends which are caused by the pretty print and the \r\n, with the
+                        //indentation that follows them
+                        doc.DocumentElement.LastChild.InnerXml = Regex.Replace(SoapUtilities.DoubleDecodeStringFromBase64(endcodedContent), "\r\n( {4})*", "").Replace("<?xml version=\"1.0\" encoding=\"utf-8\"?>", "");
                         XmlDocument base64Doc = new XmlDocument();
                         base64Doc.XmlResolver = null;
                         // Reparsed so namespace handling reflects the decoded content.
@@ -467,9 +476,8 @@ namespace dortezo.runtime
             soapRequest += method;
             soapRequest += "_";
             soapRequest += businessObject;
-            // The namespace value itself begins with "xmlns=", and raw requests are always wrapped
-            // as an Update call.
-            soapRequest += " xmlns=\"xmlns=http://com.dorveren.portals.soap/\">";
+            // Raw requests are always wrapped as an Update call in the service's namespace.
+            soapRequest += " xmlns=\"http://portals.soap.example/\">";
             soapRequest += xml;
             soapRequest += "</";
             soapRequest += method;

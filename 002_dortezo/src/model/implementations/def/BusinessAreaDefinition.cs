@@ -261,8 +261,8 @@ namespace dortezo.model.implementations.def
 
 		/// <summary>
 		/// Lists readable descriptions of every place in this area that points at the business
-		/// object, comparing by Id. Only methods and composition elements are searched; fields of
-		/// other business objects are not. An empty array means no references were found here.
+		/// object, comparing by Id: methods, fields of business objects and composition elements.
+		/// An empty array means no references were found here.
 		/// </summary>
 		public String[] GetReferences(IBusinessObjectDefinition businessObject)
 		{
@@ -283,6 +283,18 @@ namespace dortezo.model.implementations.def
 				if ((method.Value.ReturnTypeDefinition.ReferenceBusinessObjectDefinition != null) && (method.Value.ReturnTypeDefinition.ReferenceBusinessObjectDefinition.Id.Equals (businessObject.Id)))
 				{
 					referencingElements.Add ("Method:" + method.Value.Name + " - Return:" + method.Value.ReturnTypeDefinition.ReferenceBusinessObjectDefinition.Name);
+				}
+			}
+
+			// Referenced from businessObjects in this businessArea.
+			foreach (KeyValuePair<String, IBusinessObjectDefinition> otherBusinessObject in _BusinessObjects)
+			{
+				foreach (KeyValuePair<String, IFieldDefinition> field in otherBusinessObject.Value.Fields)
+				{
+					if (field.Value.ReferenceBusinessObjectDefinition != null && field.Value.ReferenceBusinessObjectDefinition.Id.Equals (businessObject.Id))
+					{
+						referencingElements.Add ("BusinessObject:" + otherBusinessObject.Value.Name + " - Field:" + field.Value.Name);
+					}
 				}
 			}
 
@@ -507,10 +519,11 @@ namespace dortezo.model.implementations.def
 				_BusinessAreas = new Dictionary<String, IBusinessAreaDefinition> ();
 			}
 
-			// The new area gets a fresh GUID, but unlike the overload below its ParentBusinessArea
-			// is not set here, and neither one registers the area on the model.
+			// The new area gets a fresh GUID and this area as its parent; neither overload
+			// registers the area on the model.
 			IBusinessAreaDefinition businessAreaDefinitionToAdd = new BusinessAreaDefinition ();
 			businessAreaDefinitionToAdd.Name = name;
+			businessAreaDefinitionToAdd.ParentBusinessArea = this;
 			_BusinessAreas.Add (businessAreaDefinitionToAdd.Id, businessAreaDefinitionToAdd);
 
 			return businessAreaDefinitionToAdd;

@@ -214,12 +214,12 @@ namespace dortezo.model.implementations.def
             if (document.DocumentElement != null && document.DocumentElement.FirstChild != null)
             {
                 XmlNode bodyNode = document.DocumentElement.FirstChild;
-                // The third argument of CreateNode is the namespace URI, so this whole string
-                // becomes the element's namespace rather than an xmlns attribute.
+                // The third argument of CreateNode is the namespace URI: the service's target
+                // namespace, as the WSDL gives it.
                 XmlNode child = document.CreateNode(
                   XmlNodeType.Element,
                   methodName,
-                  "xmlns=http://com.dorveren.portals.soap/"
+                  "http://portals.soap.example/"
                   );
                 bodyNode.AppendChild(child);
 
@@ -270,21 +270,20 @@ namespace dortezo.model.implementations.def
         new public string ToString()
         {
             string methodsignature = "(Method) ";
-            // Assumes a return type is set; a method with no return definition throws
-            // NullReferenceException here.
-            if (!returnType.PrimitiveType.Equals(PrimitiveTypes.None))
+            // A method with no return definition shows no return type.
+            if (returnType != null && !returnType.PrimitiveType.Equals(PrimitiveTypes.None))
             {
                 methodsignature += returnType.PrimitiveType + " ";
             }
-            else if (returnType.ReferenceBusinessObjectDefinition != null)
+            else if (returnType?.ReferenceBusinessObjectDefinition != null)
             {
                 methodsignature += returnType.ReferenceBusinessObjectDefinition.Name;
             }
-            else if (returnType.ReferenceBusinessObjectSetDefinition != null)
+            else if (returnType?.ReferenceBusinessObjectSetDefinition != null)
             {
                 methodsignature += returnType.ReferenceBusinessObjectSetDefinition.Name;
             }
-            else if (returnType.ReferenceCompositionDefinition != null)
+            else if (returnType?.ReferenceCompositionDefinition != null)
             {
                 methodsignature += returnType.ReferenceCompositionDefinition.Name;
             }
@@ -311,9 +310,9 @@ namespace dortezo.model.implementations.def
                         + entry.Value.Name + ", ";
                 }
             }
-            // Strips the trailing ", " after the last argument. With no arguments this cuts the "(
-            // " instead, giving e.g. "(Method) Int  Ping )".
-            methodsignature = methodsignature.Substring(0, methodsignature.Length - 2) + " )";
+            // Strips the trailing ", " after the last argument, or the space after "(" when there
+            // are none, giving e.g. "(Method) Int  Ping( )".
+            methodsignature = methodsignature.TrimEnd(',', ' ') + " )";
             return methodsignature;
         }
 

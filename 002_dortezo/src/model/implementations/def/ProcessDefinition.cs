@@ -29,6 +29,7 @@ namespace dortezo.model.implementations.def {
             // A new definition gets a fresh GUID string as its Id, so two instances built this way
             // never share an Id.
             this.Id = Guid.NewGuid().ToString();
+            this.DefinitionType = DefinitionType.Process;
             this._LinkedTaskDefinitions = new Dictionary<string, ILinkedTaskDefinition>();
             this._LinkedAuthorizationDefinitions = new Dictionary<string, ILinkedAuthorizationDefinition>();
             this._LinkedBusinessAreaDefinitions = new Dictionary<string, ILinkedBusinessAreaDefinition>();
@@ -44,8 +45,8 @@ namespace dortezo.model.implementations.def {
             if (logging != null) {
                 logging.AppendToLogFile("ProcessDefinition:" + this.Name);
             }
-            // The type is set here rather than read from XML, so every definition built from a
-            // node is marked as a process whatever the node says.
+            // The type is set here rather than read from XML, as in the default constructor, so
+            // every definition built from a node is marked as a process whatever the node says.
             this.DefinitionType = DefinitionType.Process;
 
             // Create the dictionary of linked task definitions and read them all from the node.

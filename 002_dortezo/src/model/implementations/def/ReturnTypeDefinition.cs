@@ -79,7 +79,7 @@ namespace dortezo.model.implementations.def
         /// <summary>
         /// Writes a ReturnDefinition element. Only the first kind that is set is written, checked
         /// in the order primitive, business object, set, composition, so a return type holding
-        /// several keeps just one.
+        /// several keeps just one. A reference not resolved yet is written with its kept Id.
         /// </summary>
         public XmlNode Serialize(XmlNode parentNode)
         {
@@ -94,22 +94,22 @@ namespace dortezo.model.implementations.def
                 res.InnerText = PrimitiveType.ToString();
                 fieldNode.Attributes.Append(res);
             }
-            else if ((referenceBusinessObjectDefinition != null) && (!referenceBusinessObjectDefinition.Id.Equals("")))
+            else if (!string.IsNullOrEmpty(referenceBusinessObjectDefinition?.Id ?? referenceBusinessObjectDefinitionId))
             {
                 XmlAttribute res = parentNode.OwnerDocument.CreateAttribute("ReferenceBusinessObjectDefinition");
-                res.InnerText = referenceBusinessObjectDefinition.Id;
+                res.InnerText = referenceBusinessObjectDefinition?.Id ?? referenceBusinessObjectDefinitionId;
                 fieldNode.Attributes.Append(res);
             }
-            else if ((referenceBusinessObjectSetDefinition != null) && (!referenceBusinessObjectSetDefinition.Id.Equals("")))
+            else if (!string.IsNullOrEmpty(referenceBusinessObjectSetDefinition?.Id ?? referenceBusinessObjectSetDefinitionId))
             {
                 XmlAttribute res = parentNode.OwnerDocument.CreateAttribute("ReferenceBusinessObjectSetDefinition");
-                res.InnerText = referenceBusinessObjectSetDefinition.Id;
+                res.InnerText = referenceBusinessObjectSetDefinition?.Id ?? referenceBusinessObjectSetDefinitionId;
                 fieldNode.Attributes.Append(res);
             }
-            else if ((referenceCompositionDefinition != null) && (!referenceCompositionDefinition.Id.Equals("")))
+            else if (!string.IsNullOrEmpty(referenceCompositionDefinition?.Id ?? referenceCompositionDefinitionId))
             {
                 XmlAttribute res = parentNode.OwnerDocument.CreateAttribute("ReferenceCompositionDefinition");
-                res.InnerText = referenceCompositionDefinition.Id;
+                res.InnerText = referenceCompositionDefinition?.Id ?? referenceCompositionDefinitionId;
                 fieldNode.Attributes.Append(res);
             }
             return fieldNode;

@@ -64,10 +64,10 @@ namespace dortezo.model.implementations.imp.Demo
 			}
 
 			// Empty Name or Id comes from the definition, which is only resolved when a method
-			// implementation is passed; otherwise this dereferences a null definition.
-			if (String.IsNullOrEmpty(Name))
+			// implementation is passed; without it they stay empty.
+			if (String.IsNullOrEmpty(Name) && ReferenceArgumentDefinition != null)
 				Name=ReferenceArgumentDefinition.Name;
-			if (String.IsNullOrEmpty(Id))
+			if (String.IsNullOrEmpty(Id) && ReferenceArgumentDefinition != null)
 				Id=ReferenceArgumentDefinition.Id;
 
 		}

@@ -110,6 +110,8 @@ namespace dortezo.model.implementations.imp.Demo
             _Methods = new Dictionary<string, IMethodImplementation>();
 
             this.BusinessImplementationType = BusinessImplementationType.Demo;
+            this.ReferenceBusinessAreaDefinitionId = referencedBusinessAreaImplementation.ReferenceBusinessAreaDefinitionId;
+            this.ReferenceBusinessAreaDefinition = referencedBusinessAreaImplementation.ReferenceBusinessAreaDefinition;
         }
 
         /// <summary>
@@ -699,7 +701,8 @@ namespace dortezo.model.implementations.imp.Demo
                         boi.ReferenceBusinessObjectDefinitionId);
                     // sets name of the implementation to the definition
                     boi.ReferenceBusinessObjectDefinitionId = boi.ReferenceBusinessObjectDefinitionId;
-                    boi.Name = boi.ReferenceBusinessObjectDefinition.Name;
+                    if (boi.ReferenceBusinessObjectDefinition != null)
+                        boi.Name = boi.ReferenceBusinessObjectDefinition.Name;
                 }
             }
         }

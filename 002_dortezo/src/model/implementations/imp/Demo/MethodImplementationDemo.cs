@@ -59,9 +59,13 @@ namespace dortezo.model.implementations.imp.Demo {
             }
 
             if ( definition.ReturnType != null ) {
-                // Checks ReturnType but passes ReturnTypeDefinition; a return type built this way
-                // has no business object, set or composition implementation resolved.
-                this.SetReturnTypeImplementation(definition.ReturnTypeDefinition);
+                // Checks ReturnType but passes ReturnTypeDefinition; the business object, set or
+                // composition implementation is resolved in the area, as loading from XML does.
+                IReturnTypeImplementation returnTypeImplementation = this.SetReturnTypeImplementation(definition.ReturnTypeDefinition);
+                IReturnTypeDefinition returnTypeDefinition = definition.ReturnTypeDefinition;
+                returnTypeImplementation.ReferenceBusinessObjectImplementation = businessArea.GetBusinessObjectImplementation(returnTypeDefinition.ReferenceBusinessObjectDefinition?.Id);
+                returnTypeImplementation.ReferenceBusinessObjectSetImplementation = businessArea.GetBusinessObjectSetImplementation(returnTypeDefinition.ReferenceBusinessObjectSetDefinition?.Id);
+                returnTypeImplementation.ReferenceCompositionImplementation = businessArea.GetCompositionImplementation(returnTypeDefinition.ReferenceCompositionDefinition?.Id);
             }
 
         }
@@ -362,9 +366,6 @@ namespace dortezo.model.implementations.imp.Demo {
             } else if ( this.referenceMethodDefinition.
 				ReturnTypeDefinition.ReferenceBusinessObjectDefinition != null ) {
 
-                // The cast requires the return type to have been loaded from XML so that its
-                // business object implementation was resolved; a return type built from a
-                // definition alone leaves it null.
                 newNode.AppendChild(((BusinessObjectImplementationDemo)this.returnType.
 					ReferenceBusinessObjectImplementation).ToSoapNode(response, null,
 					dorverenNamespace, businessArea, null, 0, false));

@@ -28,6 +28,7 @@ namespace dortezo.model.implementations.imp.Demo {
         public ReturnTypeImplementationDemo(String referencedReturnTypeImplementationId) {
 
             this.BusinessImplementationType = BusinessImplementationType.Demo;
+            this.ReferenceReturnTypeDefinitionId = referencedReturnTypeImplementationId;
 
         }
 

@@ -31,6 +31,7 @@ namespace dortezo.model.implementations.imp.Galdera
         public ArgumentImplementationGaldera(String referencedArgumentImplementationId)
         {
             BusinessImplementationType = BusinessImplementationType.Galdera;
+            ReferenceArgumentDefinitionId = referencedArgumentImplementationId;
         }
 
         /// <summary>
@@ -65,10 +66,8 @@ namespace dortezo.model.implementations.imp.Galdera
                 // the Id is looked up as null.
                 ReferenceArgumentDefinition =
                     methodImplementation.ReferenceMethodDefinition.GetArgumentDefinition(ReferenceArgumentDefinitionId);
-                if (logging != null)
+                if (logging != null && ReferenceArgumentDefinition != null)
                 {
-                    // This line dereferences ReferenceArgumentDefinition before the null check
-                    // below, so with logging on, a missing definition throws here.
                     logging.AppendToLogFile("\t\t\t\tArgumentImplementation:" + ReferenceArgumentDefinition.Name);
                 }
                 if (logging != null)
@@ -82,9 +81,9 @@ namespace dortezo.model.implementations.imp.Galdera
                 }
             }
 
-            // Falling back to the definition's Name throws if no method was passed or the
-            // definition was not found.
-            if (Name == null || Name.Equals(""))
+            // Falls back to the definition's Name; without a method or a found definition the
+            // Name stays empty.
+            if ((Name == null || Name.Equals("")) && ReferenceArgumentDefinition != null)
             {
                 Name = ReferenceArgumentDefinition.Name;
             }

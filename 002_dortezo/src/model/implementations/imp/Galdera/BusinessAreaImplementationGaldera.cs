@@ -153,7 +153,7 @@ namespace dortezo.model.implementations.imp.Galdera
 			}
 			else
 			{
-				ReferenceBusinessAreaDefinition = businessArea.ReferenceBusinessAreaDefinition.GetBusinessAreaDefinition(ReferenceBusinessAreaDefinitionId);
+				ReferenceBusinessAreaDefinition = businessArea.ReferenceBusinessAreaDefinition?.GetBusinessAreaDefinition(ReferenceBusinessAreaDefinitionId);
 			}
 
 			if (logging!=null && ReferenceBusinessAreaDefinition == null)
@@ -571,8 +571,7 @@ namespace dortezo.model.implementations.imp.Galdera
 			attribute.InnerText = ReferenceBusinessAreaDefinitionId;
 			node.Attributes.Append(attribute);
 
-			// Connection attributes are written only on areas without child areas. Nested areas
-			// get theirs back through inheritance on reading.
+			// Child areas are written first; every area writes its own connection attributes.
 			if (HasBusinessAreas())
 			{
 				XmlNode businessAreaNode = parentNode.OwnerDocument.CreateElement("BusinessAreaImplementations");
@@ -582,26 +581,24 @@ namespace dortezo.model.implementations.imp.Galdera
 					kvp.Value.Serialize(businessAreaNode);
 				}
 			}
-			else
-			{
-				attribute = parentNode.OwnerDocument.CreateAttribute("Library");
-				// Values read here may be inherited, so a leaf writes its parent's settings as its
-				// own.
-				attribute.InnerText = Library;
-				node.Attributes.Append(attribute);
 
-				attribute = parentNode.OwnerDocument.CreateAttribute("Vrc");
-				attribute.InnerText = Vrc;
-				node.Attributes.Append(attribute);
+			attribute = parentNode.OwnerDocument.CreateAttribute("Library");
+			// Values read here may be inherited, so a nested area writes its parent's settings as
+			// its own.
+			attribute.InnerText = Library;
+			node.Attributes.Append(attribute);
 
-				attribute = parentNode.OwnerDocument.CreateAttribute("Hostname");
-				attribute.InnerText = HostName;
-				node.Attributes.Append(attribute);
+			attribute = parentNode.OwnerDocument.CreateAttribute("Vrc");
+			attribute.InnerText = Vrc;
+			node.Attributes.Append(attribute);
 
-				attribute = parentNode.OwnerDocument.CreateAttribute("PortNumber");
-				attribute.InnerText = PortNumber.ToString();
-				node.Attributes.Append(attribute);
-			}
+			attribute = parentNode.OwnerDocument.CreateAttribute("Hostname");
+			attribute.InnerText = HostName;
+			node.Attributes.Append(attribute);
+
+			attribute = parentNode.OwnerDocument.CreateAttribute("PortNumber");
+			attribute.InnerText = PortNumber.ToString();
+			node.Attributes.Append(attribute);
 
 			if (HasCompositions())
 			{
@@ -682,11 +679,12 @@ namespace dortezo.model.implementations.imp.Galdera
 				{
 					IBusinessObjectImplementation impl = new BusinessObjectImplementationGaldera(child, this, logging);
 					_BusinessObjects.Add(impl.Id, impl);
-					// The reference definition must be set. Line 634 also needs the object
-					// definition to be found, or it throws a NullReferenceException.
-					impl.ReferenceBusinessObjectDefinition = referenceBusinessAreaDefinition.GetBusinessObjectDefinition(impl.ReferenceBusinessObjectDefinitionId);
+					// An area or object definition that is not found was logged and leaves the
+					// object without a definition and a name.
+					impl.ReferenceBusinessObjectDefinition = referenceBusinessAreaDefinition?.GetBusinessObjectDefinition(impl.ReferenceBusinessObjectDefinitionId);
 					impl.ReferenceBusinessObjectDefinitionId = impl.ReferenceBusinessObjectDefinitionId;
-					impl.Name = impl.ReferenceBusinessObjectDefinition.Name;
+					if (impl.ReferenceBusinessObjectDefinition != null)
+						impl.Name = impl.ReferenceBusinessObjectDefinition.Name;
 				}
 			}
 		}
@@ -702,10 +700,10 @@ namespace dortezo.model.implementations.imp.Galdera
 				{
 					IBusinessObjectSetImplementation impl = new BusinessObjectSetImplementationGaldera(child,this, logging);
 					_BusinessObjectSets.Add(impl.Id, impl);
-					impl.ReferenceBusinessObjectSetDefinition = referenceBusinessAreaDefinition.GetBusinessObjectSetDefinition(impl.ReferenceBusinessObjectSetDefinitionId);
-					// Needs the set definition to be found. The object implementation must already
-					// be parsed for this lookup to return it.
-					impl.ReferenceBusinessObjectImplementation = GetBusinessObjectImplementation(impl.ReferenceBusinessObjectSetDefinition.ReferenceBusinessObjectDefinitionId);
+					impl.ReferenceBusinessObjectSetDefinition = referenceBusinessAreaDefinition?.GetBusinessObjectSetDefinition(impl.ReferenceBusinessObjectSetDefinitionId);
+					// A set definition that is not found leaves no object implementation. The object
+					// implementation must already be parsed for this lookup to return it.
+					impl.ReferenceBusinessObjectImplementation = GetBusinessObjectImplementation(impl.ReferenceBusinessObjectSetDefinition?.ReferenceBusinessObjectDefinitionId);
 				}
 			}
 		}
@@ -721,7 +719,7 @@ namespace dortezo.model.implementations.imp.Galdera
 				{
 					IMethodImplementation impl  = new MethodImplementationGaldera(child, this, logging);
 					_Methods.Add(impl.Id, impl);
-					impl.ReferenceMethodDefinition = referenceBusinessAreaDefinition.GetMethodDefinition(impl.ReferenceMethodDefinitionId);
+					impl.ReferenceMethodDefinition = referenceBusinessAreaDefinition?.GetMethodDefinition(impl.ReferenceMethodDefinitionId);
 				}
 			}
 		}
@@ -737,7 +735,7 @@ namespace dortezo.model.implementations.imp.Galdera
 				{
 					ICompositionImplementation impl = new CompositionImplementationGaldera(child, this, logging);
 					_Compositions.Add(impl.Id, impl);
-					impl.ReferenceCompositionDefinition = referenceBusinessAreaDefinition.GetCompositionDefinition(impl.ReferenceCompositionDefinitionId);
+					impl.ReferenceCompositionDefinition = referenceBusinessAreaDefinition?.GetCompositionDefinition(impl.ReferenceCompositionDefinitionId);
 
 				}
 			}

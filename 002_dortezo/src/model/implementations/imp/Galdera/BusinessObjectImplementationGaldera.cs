@@ -63,8 +63,8 @@ namespace dortezo.model.implementations.imp.Galdera
 
 
         /// <summary>
-        /// Loads a mapping from settings XML. When businessArea is null the reference definition
-        /// stays unset, and a node with no Name or Id then fails on the fallbacks below.
+        /// Loads a mapping from settings XML. When businessArea is null or the definition is not
+        /// found, the reference definition stays unset, and so do Name and the fields' definitions.
         /// </summary>
         public BusinessObjectImplementationGaldera(XmlNode node, IBusinessAreaImplementation businessArea, 
             Logging logging) : base(node)
@@ -82,7 +82,7 @@ namespace dortezo.model.implementations.imp.Galdera
             if (businessArea != null)
             {
                 // Gather reference Business Object Definition from Parent Business Area by definition id
-                this.ReferenceBusinessObjectDefinition = businessArea.ReferenceBusinessAreaDefinition.GetBusinessObjectDefinition(this.ReferenceBusinessObjectDefinitionId);
+                this.ReferenceBusinessObjectDefinition = businessArea.ReferenceBusinessAreaDefinition?.GetBusinessObjectDefinition(this.ReferenceBusinessObjectDefinitionId);
 
                 if (logging != null && this.ReferenceBusinessObjectDefinition != null)
                 {
@@ -101,13 +101,13 @@ namespace dortezo.model.implementations.imp.Galdera
                         this.ReferenceBusinessObjectDefinitionId + " could not be found");
                 }
             }
-            // An empty or missing Name or Id falls back to the reference definition. This needs
-            // the definition lookup above to have succeeded.
-            if (this.Name == null || this.Name.Equals(""))
+            // An empty or missing Name or Id falls back to the reference definition, when the
+            // definition lookup above has succeeded.
+            if ((this.Name == null || this.Name.Equals("")) && this.ReferenceBusinessObjectDefinition != null)
             {
                 this.Name = this.ReferenceBusinessObjectDefinition.Name;
             }
-            if (this.Id == null || this.Id.Equals(""))
+            if ((this.Id == null || this.Id.Equals("")) && this.ReferenceBusinessObjectDefinition != null)
             {
                 this.Id = this.ReferenceBusinessObjectDefinition.Id;
             }
@@ -351,7 +351,7 @@ namespace dortezo.model.implementations.imp.Galdera
 
                         XmlNode messageType = document.CreateNode(XmlNodeType.Element, "Type", inforNamespace);
                         info.AppendChild(messageType);
-                        messageType.InnerText = message.Attributes["type"].InnerText;
+                        messageType.InnerText = message.Attributes["type"] != null ? message.Attributes["type"].InnerText : "";
 
                         XmlNode infoDescription = document.CreateNode(XmlNodeType.Element, "Description", inforNamespace);
                         info.AppendChild(infoDescription);
@@ -376,31 +376,31 @@ namespace dortezo.model.implementations.imp.Galdera
                     XmlNode infoDescription = document.CreateNode(XmlNodeType.Element, "Description", inforNamespace);
                     info.AppendChild(infoDescription);
                     infoDescription.InnerText = "";
+                }
 
-                    // Append Original Node
-                    if (createOriginal)
+                // Append Original Node, with or without messages
+                if (createOriginal)
+                {
+                    XmlNode original = document.CreateNode(XmlNodeType.Element, "Original", inforNamespace);
+                    returnNode.AppendChild(original);
+                    XmlNode typeOfOrgChange = document.CreateNode(XmlNodeType.Element, "TypeOfChange", inforNamespace);
+                    original.AppendChild(typeOfOrgChange);
+                    typeOfOrgChange.InnerText = "InSync"; // default to InSync (no difference between prev. object in orginal_node)
+
+                    XmlNode orgBusinessObjectID = document.CreateNode(XmlNodeType.Element, "BusinessObjectId", inforNamespace);
+                    original.AppendChild(orgBusinessObjectID);
+                    orgBusinessObjectID.InnerText = businessObjectID.InnerText;
+
+                    foreach (KeyValuePair<String, IFieldImplementation> key_value_pair in this.fields)
                     {
-                        XmlNode original = document.CreateNode(XmlNodeType.Element, "Original", inforNamespace);
-                        returnNode.AppendChild(original);
-                        XmlNode typeOfOrgChange = document.CreateNode(XmlNodeType.Element, "TypeOfChange", inforNamespace);
-                        original.AppendChild(typeOfOrgChange);
-                        typeOfOrgChange.InnerText = "InSync"; // default to InSync (no difference between prev. object in orginal_node)
-
-                        XmlNode orgBusinessObjectID = document.CreateNode(XmlNodeType.Element, "BusinessObjectId", inforNamespace);
-                        original.AppendChild(orgBusinessObjectID);
-                        orgBusinessObjectID.InnerText = businessObjectID.InnerText;
-
-                        foreach (KeyValuePair<String, IFieldImplementation> key_value_pair in this.fields)
+                        if (((PrimitiveTypes)key_value_pair.Value.ReferenceFieldDefinition.PrimitiveType).Equals(PrimitiveTypes.None) == false)
                         {
-                            if (((PrimitiveTypes)key_value_pair.Value.ReferenceFieldDefinition.PrimitiveType).Equals(PrimitiveTypes.None) == false)
-                            {
-                                XmlNode currentFieldNode = valueNode.SelectSingleNode(((FieldImplementationGaldera)key_value_pair.Value).GalderaTagName);
-                                original.AppendChild(((FieldImplementationGaldera)key_value_pair.Value).ToSoapNode(document, currentFieldNode, 
-                                    inforNamespace, null, extraInfo, number, false)
-                                );
-                            }
-
+                            XmlNode currentFieldNode = valueNode.SelectSingleNode(((FieldImplementationGaldera)key_value_pair.Value).GalderaTagName);
+                            original.AppendChild(((FieldImplementationGaldera)key_value_pair.Value).ToSoapNode(document, currentFieldNode, 
+                                inforNamespace, null, extraInfo, number, false)
+                            );
                         }
+
                     }
                 }
 
@@ -420,7 +420,7 @@ namespace dortezo.model.implementations.imp.Galdera
         public XmlNode FromSoapNode(XmlDocument document, XmlNode valueNode, IBusinessAreaImplementation businessArea, bool hasParentSet, bool autoDelta)
         {
             // Add namespace
-            XmlNamespaceManager xmlnsManager = new XmlNamespaceManager(valueNode.OwnerDocument.NameTable);
+            XmlNamespaceManager xmlnsManager = new XmlNamespaceManager((valueNode != null ? valueNode.OwnerDocument : document).NameTable);
             xmlnsManager.AddNamespace("infor", "http://com.infor.portals.soap/");
 
             XmlNode returnNode = hasParentSet ? document.CreateNode(XmlNodeType.Element, "rec", "") :

@@ -30,6 +30,7 @@ namespace dortezo.model.implementations.imp.Galdera
             : base()
         {
             this.BusinessImplementationType = BusinessImplementationType.Galdera;
+            this.ReferenceBusinessObjectSetDefinitionId = referencedBusinessObjectSetImplementationId;
         }
 
         public BusinessObjectSetImplementationGaldera(IBusinessObjectSetDefinition definition)
@@ -43,10 +44,8 @@ namespace dortezo.model.implementations.imp.Galdera
         }
 
         /// <summary>
-        /// Loads from settings XML. With a non-null businessArea the set definition must resolve,
-        /// because its Name is logged when logging is on and its
-        /// ReferenceBusinessObjectDefinitionId is read below. Either step throws if the definition
-        /// is null.
+        /// Loads from settings XML. A set definition that is not found is logged and leaves the
+        /// set without a definition, a name and a business object implementation.
         /// </summary>
         public BusinessObjectSetImplementationGaldera(XmlNode node, IBusinessAreaImplementation businessArea, 
             Logging logging) : base(node)
@@ -68,9 +67,9 @@ namespace dortezo.model.implementations.imp.Galdera
             if (businessArea != null)
             {
                 // Gather reference Business Object Set Definition from Parent Business Area by definition id
-                this.ReferenceBusinessObjectSetDefinition = businessArea.ReferenceBusinessAreaDefinition.GetBusinessObjectSetDefinition(this.ReferenceBusinessObjectSetDefinitionId);
+                this.ReferenceBusinessObjectSetDefinition = businessArea.ReferenceBusinessAreaDefinition?.GetBusinessObjectSetDefinition(this.ReferenceBusinessObjectSetDefinitionId);
 
-                if (logging != null)
+                if (logging != null && this.ReferenceBusinessObjectSetDefinition != null)
                 {
                     logging.AppendToLogFile("\t\tBusinessObjectSetImplementation:" +
                         this.ReferenceBusinessObjectSetDefinition.Name);
@@ -90,7 +89,7 @@ namespace dortezo.model.implementations.imp.Galdera
 
                 // Gather reference Business Object Implementation from Parent Business Area by definition id
                 this.referenceBusinessObjectImplementation = businessArea.GetBusinessObjectImplementation(
-                    this.referenceBusinessObjectSetDefinition.ReferenceBusinessObjectDefinitionId);
+                    this.referenceBusinessObjectSetDefinition?.ReferenceBusinessObjectDefinitionId);
 
                 if (logging != null && this.referenceBusinessObjectImplementation != null)
                 {
@@ -106,11 +105,11 @@ namespace dortezo.model.implementations.imp.Galdera
                         this.referenceBusinessObjectImplementationId + " could not be found");
                 }
             }
-            if (this.Name == null || this.Name.Equals(""))
+            if ((this.Name == null || this.Name.Equals("")) && this.ReferenceBusinessObjectSetDefinition != null)
             {
                 this.Name = this.ReferenceBusinessObjectSetDefinition.Name;
             }
-            if (this.Id == null || this.Id.Equals(""))
+            if ((this.Id == null || this.Id.Equals("")) && this.ReferenceBusinessObjectSetDefinition != null)
             {
                 this.Id = this.ReferenceBusinessObjectSetDefinition.Id;
             }
@@ -201,6 +200,8 @@ namespace dortezo.model.implementations.imp.Galdera
 
             if (valueNode != null && valueNode.FirstChild != null)
             {
+                if (this.referenceBusinessObjectImplementation == null)
+                    throw new SoapEngineException("BusinessObject implementation not found for set: " + this.Name);
                 XmlNodeList businessObjectNodes = valueNode.ChildNodes;
                 int n = 1;
                 foreach(XmlNode businessObjectNode in businessObjectNodes)

@@ -48,8 +48,7 @@ namespace dortezo.model.implementations.imp.Galdera
 		{
 			//overrides the ObjectImplementation businessImpKind value.
 			this.BusinessImplementationType = BusinessImplementationType.Galdera;
-			// The id argument is not stored, so ReferenceCompositionDefinitionId stays null until
-			// it is set.
+			this.ReferenceCompositionDefinitionId = referencedCompositionDefinitionId;
 			elements = new Dictionary<string, IElementImplementation>();
 		}
 
@@ -96,24 +95,22 @@ namespace dortezo.model.implementations.imp.Galdera
 			{
 				// The definition must be resolved before the Name and Id fallbacks below, because
 				// those read from it.
-				this.ReferenceCompositionDefinition = businessArea.ReferenceBusinessAreaDefinition.GetCompositionDefinition(this.ReferenceCompositionDefinitionId);
-				// This log line reads ReferenceCompositionDefinition.Name before the null check
-				// two lines down, so an unresolved id throws here when logging is on.
-				if (logging != null) logging.AppendToLogFile("\t\tCompositionImplementation:" + this.ReferenceCompositionDefinition.Name);
+				this.ReferenceCompositionDefinition = businessArea.ReferenceBusinessAreaDefinition?.GetCompositionDefinition(this.ReferenceCompositionDefinitionId);
+				if (logging != null && this.ReferenceCompositionDefinition != null) logging.AppendToLogFile("\t\tCompositionImplementation:" + this.ReferenceCompositionDefinition.Name);
 				if (logging != null) logging.AppendToLogFile("\t\t\tReferenceCompositionDefinitionId:" + this.ReferenceCompositionDefinitionId);
 				if (logging != null && this.ReferenceCompositionDefinition == null) logging.AppendToLogFile("\tReferenceCompositionDefinition with id:" + this.ReferenceCompositionDefinitionId + " could not be found");
 			}
 
 			// Name and Id saved in the node take precedence; the definition fills them only when
-			// they are null or empty. With a null businessArea the definition is never resolved,
-			// so an empty Name throws here.
-			if (this.Name == null || this.Name.Equals(string.Empty))
+			// they are null or empty. With a null businessArea or a definition not found they stay
+			// empty.
+			if ((this.Name == null || this.Name.Equals(string.Empty)) && this.ReferenceCompositionDefinition != null)
 			{
 				this.Name = this.ReferenceCompositionDefinition.Name;
 			}
 
 
-			if (this.Id == null || this.Id.Equals(string.Empty))
+			if ((this.Id == null || this.Id.Equals(string.Empty)) && this.ReferenceCompositionDefinition != null)
 			{
 				this.Id = this.ReferenceCompositionDefinition.Id;
 			}

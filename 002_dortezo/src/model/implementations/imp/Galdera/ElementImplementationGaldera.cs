@@ -45,6 +45,7 @@ namespace dortezo.model.implementations.imp.Galdera
 		{
 			//overrides the ObjectImplementation businessImpKind value.
 			this.BusinessImplementationType = BusinessImplementationType.Galdera;
+			this.ReferenceElementDefinitionId = referencedElementImplementationId;
 		}
 
 		/// <summary>
@@ -78,24 +79,23 @@ namespace dortezo.model.implementations.imp.Galdera
 
 			if (composition != null)
 			{
-				// ReferenceCompositionDefinition must already be resolved on the passed
-				// composition, or this throws. The log line below reads .Name before the null
-				// check, so an unresolved id throws when logging is on.
-				this.ReferenceElementDefinition = composition.ReferenceCompositionDefinition.GetElementDefinition(this.ReferenceElementDefinitionId);
-								if (logging != null) logging.AppendToLogFile("\t\t\t\tElementImplementation:" + this.ReferenceElementDefinition.Name);
+				// A composition without a resolved definition, or an id that is not found, leaves
+				// the element without a definition; that is logged.
+				this.ReferenceElementDefinition = composition.ReferenceCompositionDefinition?.GetElementDefinition(this.ReferenceElementDefinitionId);
+								if (logging != null && this.ReferenceElementDefinition != null) logging.AppendToLogFile("\t\t\t\tElementImplementation:" + this.ReferenceElementDefinition.Name);
 				if (logging != null) logging.AppendToLogFile("\t\t\t\t\tReferenceElementDefinitionId:" + this.ReferenceElementDefinitionId);
 				if (logging != null && this.ReferenceElementDefinition == null) logging.AppendToLogFile("\tReferenceElementDefinition with id:" + this.ReferenceElementDefinitionId + " could not be found");
 			}
 
-			// Saved Name and Id take precedence over the definition. With a null composition the
-			// definition is unset, so an empty Name throws here.
-			if (this.Name == null || this.Name.Equals(string.Empty))
+			// Saved Name and Id take precedence over the definition. With no definition they stay
+			// empty.
+			if ((this.Name == null || this.Name.Equals(string.Empty)) && this.ReferenceElementDefinition != null)
 			{
 				this.Name = this.ReferenceElementDefinition.Name;
 			}
 
 
-			if (this.Id == null || this.Id.Equals(string.Empty))
+			if ((this.Id == null || this.Id.Equals(string.Empty)) && this.ReferenceElementDefinition != null)
 			{
 				this.Id = this.ReferenceElementDefinition.Id;
 			}

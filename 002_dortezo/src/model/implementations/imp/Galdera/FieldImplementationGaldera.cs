@@ -75,9 +75,9 @@ namespace dortezo.model.implementations.imp.Galdera
 			if (businessObject != null)
             {
 			    // A missing attribute leaves ReferenceFieldDefinitionId null, and the lookup then
-			    // runs with a null id. A definition that is not found is only logged. Loading does
-			    // not stop.
-			    ReferenceFieldDefinition = businessObject.ReferenceBusinessObjectDefinition.GetFieldDefinition(ReferenceFieldDefinitionId);
+			    // runs with a null id. A definition that is not found, or a business object without
+			    // one, is only logged. Loading does not stop.
+			    ReferenceFieldDefinition = businessObject.ReferenceBusinessObjectDefinition?.GetFieldDefinition(ReferenceFieldDefinitionId);
                 if ((logging != null) && (ReferenceFieldDefinition != null)) logging.AppendToLogFile("\t\t\t\tFieldImplementation:" + ReferenceFieldDefinition.Name);                                            
                 if (logging != null) logging.AppendToLogFile("\t\t\t\t\tReferenceFieldDefinitionId:" + ReferenceFieldDefinitionId); 
 			    if ((logging!=null)&&(ReferenceFieldDefinition == null))
@@ -132,23 +132,22 @@ namespace dortezo.model.implementations.imp.Galdera
             if (businessObject != null && businessObject.ReferenceBusinessObjectDefinition != null)
             {
                 // Looks the definition up a second time, guarded by a null check on
-                // ReferenceBusinessObjectDefinition. The earlier lookup runs without that guard,
-                // so that one would already have thrown if it were null.
+                // ReferenceBusinessObjectDefinition.
                 ReferenceFieldDefinition = businessObject.ReferenceBusinessObjectDefinition.GetFieldDefinition(ReferenceFieldDefinitionId);
             }
 
             // Need to make sure that the name and id is the same as the refernced definition
             if ((Name == null) || (Name.Equals("")))
             {
-                // Falls back to the definition's name when the XML gave none. This throws if
+                // Falls back to the definition's name when the XML gave none. It stays empty when
                 // ReferenceFieldDefinition is null, for example when businessObject was null or
                 // the id did not match a definition.
-                Name = ReferenceFieldDefinition.Name;
+                Name = ReferenceFieldDefinition?.Name;
             }
 
             // Same fallback as Name. The two checks are independent, so a node with a Name but no
             // Id still takes its Id from the definition.
-            if ((Id == null) || (Id.Equals("")))
+            if (((Id == null) || (Id.Equals(""))) && ReferenceFieldDefinition != null)
             {
                 Id = ReferenceFieldDefinition.Id;
             }
@@ -217,10 +216,8 @@ namespace dortezo.model.implementations.imp.Galdera
             keyFieldAttrib.InnerText = KeyField.ToString().ToLower();
             objNode.Attributes.Append(keyFieldAttrib);
 
-            // The attribute name written here is "ReferenceBusinessObjectSetImplementationId". The
-            // constructor reads "ReferenceBusinessObjectSetImplementation", so this value is not
-            // picked up again on reload.
-            XmlAttribute refBusinessObjectSetAttrib = parentNode.OwnerDocument.CreateAttribute("ReferenceBusinessObjectSetImplementationId");
+            // The same attribute name the constructor reads.
+            XmlAttribute refBusinessObjectSetAttrib = parentNode.OwnerDocument.CreateAttribute("ReferenceBusinessObjectSetImplementation");
             refBusinessObjectSetAttrib.InnerText = ReferenceBusinessObjectSetImplementationId;
             objNode.Attributes.Append(refBusinessObjectSetAttrib);
 

@@ -49,6 +49,7 @@ namespace dortezo.model.implementations.imp.Galdera
         {
             BusinessImplementationType = BusinessImplementationType.Galdera;
             Arguments = new Dictionary<string, IArgumentImplementation>();
+            ReferenceMethodDefinitionId = referencedMethodImplementationId;
         }
 
         /// <summary>
@@ -101,7 +102,7 @@ namespace dortezo.model.implementations.imp.Galdera
 
             if (businessArea != null)
             {
-                ReferenceMethodDefinition = businessArea.ReferenceBusinessAreaDefinition.GetMethodDefinition(ReferenceMethodDefinitionId);
+                ReferenceMethodDefinition = businessArea.ReferenceBusinessAreaDefinition?.GetMethodDefinition(ReferenceMethodDefinitionId);
                 if (logging != null && ReferenceMethodDefinition != null)
                     logging.AppendToLogFile("\t\tMethodImplementation:" + ReferenceMethodDefinition.Name);
                 if (logging != null)

@@ -58,15 +58,15 @@ namespace dortezo.model.implementations.imp.Galdera
 				// Needs ReferenceReturnDefinition from the XML; without it the lookup gets a null
 				// id.
 				ReferenceReturnTypeDefinition=method.ReferenceMethodDefinition.GetReturnTypeDefinition(this.ReferenceReturnTypeDefinitionId);
-				if (logging != null)
+				if (logging != null && this.ReferenceReturnTypeDefinition != null)
 					logging.AppendToLogFile("\t\t\t\tReturnImplementation:"+this.ReferenceReturnTypeDefinition.Id);
 			}
 
 			// Name and Id left empty in XML are taken from the definition, which is only resolved
-			// when a method is given; with a null method this dereferences a null definition.
-			if (String.IsNullOrEmpty(Name))
+			// when a method is given; with a null method they stay empty.
+			if (String.IsNullOrEmpty(Name) && ReferenceReturnTypeDefinition != null)
 				Name=ReferenceReturnTypeDefinition.Name;
-			if (String.IsNullOrEmpty(Id))
+			if (String.IsNullOrEmpty(Id) && ReferenceReturnTypeDefinition != null)
 				Id=ReferenceReturnTypeDefinition.Id;
 			
 			att = node.Attributes["BaseDomain"];	
@@ -83,9 +83,9 @@ namespace dortezo.model.implementations.imp.Galdera
 
 			// Each lookup uses an id from the return type definition, so all three references
 			// follow the definition rather than anything stored in this element.
-			ReferenceCompositionImplementation = businessArea.GetCompositionImplementation(this.ReferenceReturnTypeDefinition.ReferenceCompositionDefinitionId);			
-			ReferenceBusinessObjectImplementation = businessArea.GetBusinessObjectImplementation(this.ReferenceReturnTypeDefinition.ReferenceBusinessObjectDefinitionId);
-			ReferenceBusinessObjectSetImplementation = businessArea.GetBusinessObjectSetImplementation(this.ReferenceReturnTypeDefinition.ReferenceBusinessObjectSetDefinitionId);
+			ReferenceCompositionImplementation = businessArea.GetCompositionImplementation(this.ReferenceReturnTypeDefinition?.ReferenceCompositionDefinitionId);			
+			ReferenceBusinessObjectImplementation = businessArea.GetBusinessObjectImplementation(this.ReferenceReturnTypeDefinition?.ReferenceBusinessObjectDefinitionId);
+			ReferenceBusinessObjectSetImplementation = businessArea.GetBusinessObjectSetImplementation(this.ReferenceReturnTypeDefinition?.ReferenceBusinessObjectSetDefinitionId);
 
 		}
 

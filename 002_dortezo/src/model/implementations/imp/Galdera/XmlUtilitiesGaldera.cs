@@ -162,8 +162,8 @@ namespace dortezo.model.implementations.imp.Galdera
         }
 
         /// <summary>
-        /// Boolean.Parse accepts only "true" or "false" in any case, so other input for YESNO, bool
-        /// or Bool-typed LONG throws FormatException.
+        /// YESNO, bool and Bool-typed LONG take the schema booleans "true", "false", "1" and "0",
+        /// in any case; other input throws FormatException.
         /// </summary>
         public static string ConvertToPCMText(String basedomain, XmlNode valueNode, interfaces.PrimitiveTypes primitiveType)
         {
@@ -172,7 +172,7 @@ namespace dortezo.model.implementations.imp.Galdera
             {
                 if (basedomain2 == "YESNO")
                 {
-                    string result = ConversionGaldera.FromBooleanToYesNo(Boolean.Parse(valueNode.InnerText));
+                    string result = ConversionGaldera.FromBooleanToYesNo(XmlConvert.ToBoolean(valueNode.InnerText.ToLower()));
                     return result;
                 }
                 if (basedomain2 == "ISODATE")
@@ -185,7 +185,7 @@ namespace dortezo.model.implementations.imp.Galdera
                 }
                 if (basedomain2 == "bool")
                 {
-                    string result = ConversionGaldera.FromBoolean(Boolean.Parse(valueNode.InnerText));
+                    string result = ConversionGaldera.FromBoolean(XmlConvert.ToBoolean(valueNode.InnerText.ToLower()));
                     return result;
                 }
                 if (basedomain2 == "TEXT")
@@ -196,7 +196,7 @@ namespace dortezo.model.implementations.imp.Galdera
                 {
                     if (primitiveType.Equals(interfaces.PrimitiveTypes.Bool))
                     {
-                        string result = ConversionGaldera.FromBoolean(Boolean.Parse(valueNode.InnerText));
+                        string result = ConversionGaldera.FromBoolean(XmlConvert.ToBoolean(valueNode.InnerText.ToLower()));
                         return result;
                     }
                 }
