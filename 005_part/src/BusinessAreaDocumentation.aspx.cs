@@ -175,8 +175,8 @@ public partial class BusinessAreaDocumentation : System.Web.UI.Page
                     IBusinessObjectDefinition businessObjectDefinition = ((GridViewRow)(((Control)sender).BindingContainer)).DataItem as IBusinessObjectDefinition;
                     // Without a Galdera implementation of the area, business object or field, the
                     // Galdera columns stay empty.
-                    BusinessObjectImplementationGaldera bodbGaldera = _businessAreaImplementationGaldera == null ? null : _businessAreaImplementationGaldera.GetBusinessObjectImplementation(businessObjectDefinition.Id) as BusinessObjectImplementationGaldera;
-                    FieldImplementationGaldera fGaldera = bodbGaldera == null ? null : bodbGaldera.GetFieldImplementation(f.Id) as FieldImplementationGaldera;
+                    BusinessObjectImplementationGaldera bodbGaldera = _businessAreaImplementationGaldera?.GetBusinessObjectImplementation(businessObjectDefinition.Id) as BusinessObjectImplementationGaldera;
+                    FieldImplementationGaldera fGaldera = bodbGaldera?.GetFieldImplementation(f.Id) as FieldImplementationGaldera;
                     if (fGaldera == null)
                         return;
 
@@ -241,7 +241,7 @@ public partial class BusinessAreaDocumentation : System.Web.UI.Page
         {
             var bos = e.Row.DataItem as IBusinessObjectSetDefinition;
 
-            var bosGaldera = _businessAreaImplementationGaldera == null ? null : _businessAreaImplementationGaldera.GetBusinessObjectSetImplementation(bos.Id) as BusinessObjectSetImplementationGaldera;
+            var bosGaldera = _businessAreaImplementationGaldera?.GetBusinessObjectSetImplementation(bos.Id) as BusinessObjectSetImplementationGaldera;
 
             var lblType = e.Row.FindControl("LblBusinessObject") as Label;
             if (lblType != null)
