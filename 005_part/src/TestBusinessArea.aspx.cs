@@ -87,16 +87,25 @@ public partial class TestBusinessArea : System.Web.UI.Page
         {
             XmlDocument xd = new XmlDocument();
             xd.XmlResolver = null;
-            if (_isJson)
+            try
             {
-                // In JSON mode the whole document comes from the deserializer, replacing the
-                // prepared XmlDocument along with its null resolver. The box holds the method
-                // element only, so it is put back into a SOAP envelope as the test files store it.
-                var d = Newtonsoft.Json.JsonConvert.DeserializeXmlNode("{\"soap:Envelope\":{\"@xmlns:soap\":\"http://schemas.xmlsoap.org/soap/envelope/\",\"soap:Body\":" + TbSoapRequest.Text + "}}");
-                xd = d;
+                if (_isJson)
+                {
+                    // In JSON mode the whole document comes from the deserializer, replacing the
+                    // prepared XmlDocument along with its null resolver. The box holds the method
+                    // element only, so it is put back into a SOAP envelope as the test files store it.
+                    var d = Newtonsoft.Json.JsonConvert.DeserializeXmlNode("{\"soap:Envelope\":{\"@xmlns:soap\":\"http://schemas.xmlsoap.org/soap/envelope/\",\"soap:Body\":" + TbSoapRequest.Text + "}}");
+                    xd = d;
+                }
+                else
+                    xd.LoadXml(TbSoapRequest.Text);
             }
-            else
-                xd.LoadXml(TbSoapRequest.Text);
+            catch (Exception er)
+            {
+                // Text that does not parse is not saved; the error is shown as Execute shows its own.
+                TbSoapResponse.Text = er.Message;
+                return;
+            }
 
             var td = new dortezo.runtime.TestData(_currentBusinessAreaDefinition.Name);
             td.CreateTestFile(xd, CreateUniqueId());
@@ -159,6 +168,7 @@ public partial class TestBusinessArea : System.Web.UI.Page
         // default, so the two agree.
         req.ContentLength = arr.Length;
 
+        HttpWebResponse response = null;
         try
         {
             var postData = new StreamWriter(req.GetRequestStream());
@@ -166,7 +176,7 @@ public partial class TestBusinessArea : System.Web.UI.Page
             postData.Flush();
             postData.Close();
 
-            var response = (HttpWebResponse)req.GetResponse();
+            response = (HttpWebResponse)req.GetResponse();
             // A JSON response is turned into XML and back only to indent it. A non-JSON body makes
             // this throw, and the catch then shows the error.
             if (_isJson)
@@ -188,6 +198,12 @@ public partial class TestBusinessArea : System.Web.UI.Page
         {
             string s = er.Message;
             TbSoapResponse.Text = s + "\n URL:" + url;
+        }
+        finally
+        {
+            // The response is closed also when reading it fails.
+            if (response != null)
+                response.Close();
         }
     }
 

@@ -87,13 +87,12 @@ namespace dortezo.runtime
 
             AddSchema();
 
-            // The file is written under the system temp folder and named only after the service,
-            // so concurrent requests for the same business area write to the same path.
-            _ServiceDescription.Write(System.IO.Path.GetTempPath() + "\\" + _ServiceName + ".wsdl");
+            // The file is written under the system temp folder, named after the service and made
+            // unique per call, so concurrent requests for the same business area do not share it.
+            string path = System.IO.Path.GetTempPath() + "\\" + _ServiceName + "_" + Guid.NewGuid() + ".wsdl";
+            _ServiceDescription.Write(path);
 
-            // The path that is returned is built with the same expression as the one written
-            // above. Both must stay identical, or callers will read a different file.
-            return System.IO.Path.GetTempPath() + "\\" + _ServiceName + ".wsdl";
+            return path;
         }
 
       

@@ -486,8 +486,10 @@ namespace dortezo.runtime
 				byte[] bytes = Encoding.UTF8.GetBytes(this.RequestXML);
 				DestinationSocket.BeginSend(bytes, 0, bytes.Length, SocketFlags.None, new AsyncCallback(this.OnRequestSent), DestinationSocket);
 			}
-			catch
+			catch (Exception e)
 			{
+				// A send error is reported in the reply body, as OLD_Execute reports a connect error.
+				this.ResponseXML = requestXML.Replace("<pcm>", "<pcm><fatalerror>" + e.Message + "</fatalerror>");
 				this.Dispose();
 			}
 		}
@@ -505,8 +507,9 @@ namespace dortezo.runtime
 				}
 				StartGetResponse();
 			}
-			catch
+			catch (Exception e)
 			{
+				this.ResponseXML = requestXML.Replace("<pcm>", "<pcm><fatalerror>" + e.Message + "</fatalerror>");
 				this.Dispose();
 			}
 		}
@@ -518,6 +521,7 @@ namespace dortezo.runtime
 			}
 			catch(Exception e)
 			{
+				this.ResponseXML = requestXML.Replace("<pcm>", "<pcm><fatalerror>" + e.Message + "</fatalerror>");
 				this.Dispose();
 			}
 		}
@@ -540,6 +544,8 @@ namespace dortezo.runtime
 			}
 			catch (Exception e)
 			{
+				// A receive error replaces what was read so far, as the caller must see the failure.
+				this.ResponseXML = requestXML.Replace("<pcm>", "<pcm><fatalerror>" + e.Message + "</fatalerror>");
 				this.Dispose();
 				return;
 			}

@@ -494,10 +494,10 @@ namespace dortezo.model.implementations.def
 		}
 		
 		/// <summary>
-		/// Because this method is declared without override, it hides Object.ToString. A call
-		/// through an object or interface reference uses the default instead of this XML text.
+		/// Overrides Object.ToString, so a call through an object or interface reference also
+		/// gives this XML text.
 		/// </summary>
-		public String ToString()
+		public override String ToString()
 		{
 			StringWriter stringWriter = new StringWriter();
 			XmlTextWriter writer = new XmlTextWriter(stringWriter);

@@ -68,8 +68,7 @@ namespace dortezo.model.implementations.imp.Demo
 
         /// <summary>
         /// Reads setup from XML. The reference definition is resolved only when a business area is
-        /// given; with a null area and no Name or Id in the node, the fallbacks below dereference a
-        /// null definition.
+        /// given; when it is not, or the definition is not found, Name stays unset.
         /// </summary>
         public BusinessObjectImplementationDemo(XmlNode node, IBusinessAreaImplementation businessArea, Logging logging)
             : base(node)
@@ -88,17 +87,17 @@ namespace dortezo.model.implementations.imp.Demo
             {
                 // Must run before the Name and Id fallbacks, which read the resolved definition.
                 ReferenceBusinessObjectDefinition = businessArea.ReferenceBusinessAreaDefinition.GetBusinessObjectDefinition(ReferenceBusinessObjectDefinitionId);
-                if (logging != null) logging.AppendToLogFile("\t\tBusinessObjectImplementation:" + ReferenceBusinessObjectDefinition.Name);
+                if (logging != null && ReferenceBusinessObjectDefinition != null) logging.AppendToLogFile("\t\tBusinessObjectImplementation:" + ReferenceBusinessObjectDefinition.Name);
                 if (logging != null) logging.AppendToLogFile("\t\t\tReferenceBusinessObjectDefinitionId:" + ReferenceBusinessObjectDefinitionId);
             }
 
             // Name and Id from the node take precedence; the definition fills them only when they
-            // are null or empty.
-            if (Name == null || Name.Equals(""))
+            // are null or empty and the definition was found.
+            if ((Name == null || Name.Equals("")) && ReferenceBusinessObjectDefinition != null)
             {
                 Name = ReferenceBusinessObjectDefinition.Name;
             }
-            if (Id == null || Id.Equals(""))
+            if ((Id == null || Id.Equals("")) && ReferenceBusinessObjectDefinition != null)
             {
                 Id = ReferenceBusinessObjectDefinition.Id;
             }

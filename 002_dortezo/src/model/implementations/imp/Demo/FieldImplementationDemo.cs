@@ -30,7 +30,7 @@ namespace dortezo.model.implementations.imp.Demo
 
         /// <summary>
         /// Reads a FieldImplementation element; the definition is resolved through the business
-        /// object before Name and Id fall back to it.
+        /// object before Name and Id fall back to it, when it is found.
         /// </summary>
         public FieldImplementationDemo(XmlNode node, IBusinessObjectImplementation businessObject, IBusinessAreaImplementation businessArea, Logging logging)
             : base(node)
@@ -45,16 +45,16 @@ namespace dortezo.model.implementations.imp.Demo
 
             if (businessObject != null)
             {
-                ReferenceFieldDefinition = businessObject.ReferenceBusinessObjectDefinition.GetFieldDefinition(ReferenceFieldDefinitionId);
-                if (logging != null) logging.AppendToLogFile("\t\t\t\tFieldImplementation:" + ReferenceFieldDefinition.Name);
+                ReferenceFieldDefinition = businessObject.ReferenceBusinessObjectDefinition?.GetFieldDefinition(ReferenceFieldDefinitionId);
+                if (logging != null && ReferenceFieldDefinition != null) logging.AppendToLogFile("\t\t\t\tFieldImplementation:" + ReferenceFieldDefinition.Name);
                 if (logging != null) logging.AppendToLogFile("\t\t\t\t\tReferenceFieldDefinitionId:" + ReferenceFieldDefinitionId);
             }
 
-            if (String.IsNullOrEmpty(Name))
+            if (String.IsNullOrEmpty(Name) && ReferenceFieldDefinition != null)
             {
                 Name = ReferenceFieldDefinition.Name;
             }
-            if (String.IsNullOrEmpty(Id))
+            if (String.IsNullOrEmpty(Id) && ReferenceFieldDefinition != null)
             {
                 Id = ReferenceFieldDefinition.Id;
             }
