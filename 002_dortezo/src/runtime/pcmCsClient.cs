@@ -469,7 +469,7 @@ namespace dortezo.runtime
 			{
 				// The error is reported in the reply body, placed inside the request's own <pcm>
 				// element, not thrown.
-				return requestXML.Replace("<pcm>", "<pcm><fatalerror>" + e.Message + "</fatalerror>");
+				return FatalErrorReply(e);
 			}
 
 			// Busy-waits until a callback or Dispose sets ready.
@@ -478,6 +478,14 @@ namespace dortezo.runtime
 				System.Threading.Thread.Sleep(1);
 			}
 			return ResponseXML;
+		}
+		/// <summary>
+		/// The request with the error placed inside its own &lt;pcm&gt; element, the reply that
+		/// OLD_Execute gives for any failure.
+		/// </summary>
+		private string FatalErrorReply(Exception e)
+		{
+			return requestXML.Replace("<pcm>", "<pcm><fatalerror>" + e.Message + "</fatalerror>");
 		}
 		private void OnConnected(IAsyncResult ar)
 		{
@@ -489,7 +497,7 @@ namespace dortezo.runtime
 			catch (Exception e)
 			{
 				// A send error is reported in the reply body, as OLD_Execute reports a connect error.
-				this.ResponseXML = requestXML.Replace("<pcm>", "<pcm><fatalerror>" + e.Message + "</fatalerror>");
+				this.ResponseXML = FatalErrorReply(e);
 				this.Dispose();
 			}
 		}
@@ -509,7 +517,7 @@ namespace dortezo.runtime
 			}
 			catch (Exception e)
 			{
-				this.ResponseXML = requestXML.Replace("<pcm>", "<pcm><fatalerror>" + e.Message + "</fatalerror>");
+				this.ResponseXML = FatalErrorReply(e);
 				this.Dispose();
 			}
 		}
@@ -521,7 +529,7 @@ namespace dortezo.runtime
 			}
 			catch(Exception e)
 			{
-				this.ResponseXML = requestXML.Replace("<pcm>", "<pcm><fatalerror>" + e.Message + "</fatalerror>");
+				this.ResponseXML = FatalErrorReply(e);
 				this.Dispose();
 			}
 		}
@@ -545,7 +553,7 @@ namespace dortezo.runtime
 			catch (Exception e)
 			{
 				// A receive error replaces what was read so far, as the caller must see the failure.
-				this.ResponseXML = requestXML.Replace("<pcm>", "<pcm><fatalerror>" + e.Message + "</fatalerror>");
+				this.ResponseXML = FatalErrorReply(e);
 				this.Dispose();
 				return;
 			}
