@@ -16,7 +16,7 @@ namespace App_Code
         {
           // The base directory already ends with a separator, so the result ends in "Logging\";
           // the scan methods then add another backslash before the subfolder name.
-          soapServiceLoggingShare = @AppDomain.CurrentDomain.BaseDirectory + @"Logging\";
+          soapServiceLoggingShare = AppDomain.CurrentDomain.BaseDirectory + @"Logging\";
         }
 
         public ArrayList CommunicationLines

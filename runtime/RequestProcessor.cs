@@ -75,11 +75,9 @@ namespace dortezo.runtime
             {
                 defaultPCMPort = (String)context.Application["DefaultPCMPort"];
             }
-            Boolean autoDeltaTemp;
             if (context.Application["DefaultAutoDelta"] != null)
             {
-                Boolean.TryParse((String)context.Application["DefaultAutoDelta"], out autoDeltaTemp);
-                autoDelta = autoDeltaTemp;
+                Boolean.TryParse((String)context.Application["DefaultAutoDelta"], out autoDelta);
             }
             if (context.Application["DefaultBusinessImplementation"] != null)
             {
@@ -529,8 +527,7 @@ namespace dortezo.runtime
         private string CutoffCharacters(String input){
             StringBuilder sb = new StringBuilder();
             foreach (char myChar in input ) {
-                int nonprintable = myChar;
-                if (nonprintable <=characterCutoffTreshold){
+                if (myChar <=characterCutoffTreshold){
                     sb.Append(myChar);                
                 }
             }
