@@ -47,7 +47,7 @@ dotnet build stubs/PcmServer/PcmServer.csproj -nologo -v quiet -clp:ErrorsOnly
 
 stop
 mkdir -p "$SITE_DIR/bin" "$RUN_DIR/logs"
-cp Masterpage.master Global.asax 005_part/src/*.aspx "$SITE_DIR/"
+cp Masterpage.master Global.asax *.aspx "$SITE_DIR/"
 mkdir -p "$SITE_DIR/Repository"
 cp Repository/Model.xml "$SITE_DIR/Repository/"
 cp bin/Debug/dortezo.dll bin/Debug/Newtonsoft.Json.dll "$SITE_DIR/bin/"
