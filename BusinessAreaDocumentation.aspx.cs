@@ -175,8 +175,8 @@ public partial class BusinessAreaDocumentation : System.Web.UI.Page
                     IBusinessObjectDefinition businessObjectDefinition = ((GridViewRow)(((Control)sender).BindingContainer)).DataItem as IBusinessObjectDefinition;
                     // Without a Galdera implementation of the area, business object or field, the
                     // Galdera columns stay empty.
-                    BusinessObjectImplementationGaldera bodbGaldera = _businessAreaImplementationGaldera?.GetBusinessObjectImplementation(businessObjectDefinition.Id) as BusinessObjectImplementationGaldera;
-                    FieldImplementationGaldera fGaldera = bodbGaldera?.GetFieldImplementation(f.Id) as FieldImplementationGaldera;
+                    BusinessObjectImplementationGaldera businessObjectGaldera = _businessAreaImplementationGaldera?.GetBusinessObjectImplementation(businessObjectDefinition.Id) as BusinessObjectImplementationGaldera;
+                    FieldImplementationGaldera fGaldera = businessObjectGaldera?.GetFieldImplementation(f.Id) as FieldImplementationGaldera;
                     if (fGaldera == null)
                         return;
 
@@ -273,8 +273,7 @@ public partial class BusinessAreaDocumentation : System.Web.UI.Page
             writer.Flush();
             mStream.Seek(0, SeekOrigin.Begin);
             var sReader = new StreamReader(mStream);
-            string formattedXml = sReader.ReadToEnd();
-            return formattedXml;
+            return sReader.ReadToEnd();
         }
         catch (Exception ex)
         {

@@ -64,9 +64,7 @@ public partial class ErrorDashBoard : System.Web.UI.Page
 
                 if (hl != null && hlIntern != null)
                 {
-                    var rowIndex = Convert.ToInt32(e.Row.RowIndex);
-
-                    var requestError = (RequestError) _functionalLines[rowIndex];
+                    var requestError = (RequestError) _functionalLines[e.Row.RowIndex];
                     var url = HttpContext.Current.Application["Url"] as string;
                     var urlTest = HttpContext.Current.Application["TestUrl"] as string;
 
@@ -88,9 +86,7 @@ public partial class ErrorDashBoard : System.Web.UI.Page
 
                 if (hl != null && hlIntern != null)
                 {
-                    var rowIndex = Convert.ToInt32(e.Row.RowIndex);
-
-                    var requestError = (RequestError) _communicationLines[rowIndex];
+                    var requestError = (RequestError) _communicationLines[e.Row.RowIndex];
                     var url = HttpContext.Current.Application["Url"] as string;
                     var urlTest = HttpContext.Current.Application["TestUrl"] as string;
 
@@ -108,8 +104,8 @@ public partial class ErrorDashBoard : System.Web.UI.Page
             return;
         }
         
-        var CommandIndex = Convert.ToInt32(e.CommandArgument);
-        var requestError = (RequestError)_functionalLines[CommandIndex];
+        var commandIndex = Convert.ToInt32(e.CommandArgument);
+        var requestError = (RequestError)_functionalLines[commandIndex];
 
         // A resubmission that fails again is not marked as resubmitted.
         if (e.CommandName == "Select" && Execute(requestError.BusinessArea, requestError.PathToSoapRequest) != string.Empty)
@@ -159,12 +155,12 @@ public partial class ErrorDashBoard : System.Web.UI.Page
         wsRequest.ContentType = "application/soap+xml; charset=utf-8";
 
         var utf8Encoding = new System.Text.UTF8Encoding();
-        var utf8PreAmble = utf8Encoding.GetBytes(request.OuterXml);
-        wsRequest.ContentLength = utf8PreAmble.Length;
+        var requestBytes = utf8Encoding.GetBytes(request.OuterXml);
+        wsRequest.ContentLength = requestBytes.Length;
         try
         {
             var streamWriter = new StreamWriter(wsRequest.GetRequestStream());
-            streamWriter.Write(utf8Encoding.GetString(utf8PreAmble));
+            streamWriter.Write(utf8Encoding.GetString(requestBytes));
             streamWriter.Flush();
             streamWriter.Close();
 

@@ -22,24 +22,24 @@ public partial class TestBusinessArea : System.Web.UI.Page
     protected void Page_Load(object sender, EventArgs e)
     {
         // Retrieve current Business area definition:
-        var s = Request.Params["BA"];
-        var f = Request.Params["JSON"];
+        var businessAreaName = Request.Params["BA"];
+        var json = Request.Params["JSON"];
         // JSON mode is on only when the query value is exactly "TRUE", which is case-sensitive.
-        _isJson = f == "TRUE";
+        _isJson = json == "TRUE";
 
         if (!Page.IsPostBack)
         {
             var model = (Model)Application["SolutionModel"];
-            if (s != null)
+            if (businessAreaName != null)
             {
                 // An unknown area name leaves the page without an area.
-                IBusinessAreaDefinition bad;
-                model.Definition.RuntimeBusinessAreaDefinitions.TryGetValue(s, out bad);
-                _currentBusinessAreaDefinition = bad;
-                Session.Add("CurrentBusinessAreaDefinition", bad);
+                IBusinessAreaDefinition businessAreaDefinition;
+                model.Definition.RuntimeBusinessAreaDefinitions.TryGetValue(businessAreaName, out businessAreaDefinition);
+                _currentBusinessAreaDefinition = businessAreaDefinition;
+                Session.Add("CurrentBusinessAreaDefinition", businessAreaDefinition);
 
-                if (bad != null)
-                    GetFiles(bad);
+                if (businessAreaDefinition != null)
+                    GetFiles(businessAreaDefinition);
             }
         }
         else
@@ -94,8 +94,7 @@ public partial class TestBusinessArea : System.Web.UI.Page
                     // In JSON mode the whole document comes from the deserializer, replacing the
                     // prepared XmlDocument along with its null resolver. The box holds the method
                     // element only, so it is put back into a SOAP envelope as the test files store it.
-                    var d = Newtonsoft.Json.JsonConvert.DeserializeXmlNode("{\"soap:Envelope\":{\"@xmlns:soap\":\"http://schemas.xmlsoap.org/soap/envelope/\",\"soap:Body\":" + TbSoapRequest.Text + "}}");
-                    xd = d;
+                    xd = Newtonsoft.Json.JsonConvert.DeserializeXmlNode("{\"soap:Envelope\":{\"@xmlns:soap\":\"http://schemas.xmlsoap.org/soap/envelope/\",\"soap:Body\":" + TbSoapRequest.Text + "}}");
                 }
                 else
                     xd.LoadXml(TbSoapRequest.Text);
@@ -161,9 +160,6 @@ public partial class TestBusinessArea : System.Web.UI.Page
 
         var enc = new UTF8Encoding();
         var arr = enc.GetBytes(TbSoapRequest.Text);
-
-        if (_isJson)
-            arr = enc.GetBytes(TbSoapRequest.Text);
         // ContentLength is the UTF-8 byte count, and the StreamWriter also writes UTF-8 by
         // default, so the two agree.
         req.ContentLength = arr.Length;
@@ -196,8 +192,7 @@ public partial class TestBusinessArea : System.Web.UI.Page
         }
         catch (Exception er)
         {
-            string s = er.Message;
-            TbSoapResponse.Text = s + "\n URL:" + url;
+            TbSoapResponse.Text = er.Message + "\n URL:" + url;
         }
         finally
         {
@@ -222,8 +217,7 @@ public partial class TestBusinessArea : System.Web.UI.Page
             writer.Flush();
             mStream.Seek(0, SeekOrigin.Begin);
             var sReader = new StreamReader(mStream);
-            string formattedXml = sReader.ReadToEnd();
-            return formattedXml;
+            return sReader.ReadToEnd();
         }
         catch (Exception ex)
         {

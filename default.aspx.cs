@@ -63,10 +63,10 @@ public partial class Default : System.Web.UI.Page
 			modelFile = "Model.xml";
 		}
 
-		String guid = modelFile.Substring(0, modelFile.LastIndexOf('.'));
+		String wsdlFolder = modelFile.Substring(0, modelFile.LastIndexOf('.'));
 		string filename = System.AppDomain.CurrentDomain.BaseDirectory + "Repository\\" + modelFile;
 
-		System.IO.Directory.CreateDirectory(System.AppDomain.CurrentDomain.BaseDirectory + "Repository\\" + guid);
+		System.IO.Directory.CreateDirectory(System.AppDomain.CurrentDomain.BaseDirectory + "Repository\\" + wsdlFolder);
 
 		if(File.Exists(filename))
 		{
@@ -80,12 +80,12 @@ public partial class Default : System.Web.UI.Page
 
 			foreach (KeyValuePair<string, IBusinessAreaDefinition> modelBusinessArea in solutionModel.Definition.RuntimeBusinessAreaDefinitions)
 			{
-				WsdlGenerator generator = new WsdlGenerator(modelBusinessArea.Key, modelBusinessArea.Value, System.AppDomain.CurrentDomain.BaseDirectory + "Repository\\" + guid);
+				WsdlGenerator generator = new WsdlGenerator(modelBusinessArea.Key, modelBusinessArea.Value, System.AppDomain.CurrentDomain.BaseDirectory + "Repository\\" + wsdlFolder);
 				generator.URL = Application["Url"] as string;
 				generator.GetWsdl();
 
-				TestData generatetestdata = new TestData(modelBusinessArea.Key);
-				generatetestdata.CreateFolder();
+				TestData testData = new TestData(modelBusinessArea.Key);
+				testData.CreateFolder();
 			}
 			Application["SolutionModel"] = solutionModel;
 		}
