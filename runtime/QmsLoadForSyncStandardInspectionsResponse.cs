@@ -16,25 +16,25 @@ namespace dortezo.runtime
                 if (soapResponseBodyNode.FirstChild != null)
                 {
                     // Header fields for each inspection; the keys must stay unique.
-                    Dictionary<string, string> dictburTODicb = new Dictionary<string, string>();
-                    dictburTODicb.Add("iorn", "InspectionOrder");
-                    dictburTODicb.Add("orgn", "Origin");
-                    dictburTODicb.Add("smpc", "SampleCode");
-                    dictburTODicb.Add("stat", "Status");
+                    Dictionary<string, string> fieldDictionary = new Dictionary<string, string>();
+                    fieldDictionary.Add("iorn", "InspectionOrder");
+                    fieldDictionary.Add("orgn", "Origin");
+                    fieldDictionary.Add("smpc", "SampleCode");
+                    fieldDictionary.Add("stat", "Status");
 
                     // The pair gives the QMS collection name first, then the ERP table whose rows
                     // fill it.
                     string[] tableCollectionTableName = { "StatusInspections", "qmptc120" };
 
-                    Dictionary<string, string> underburTODicbTableDictionary = new Dictionary<string, string>();
-                    underburTODicbTableDictionary.Add("rsta", "InspectionStatus");
+                    Dictionary<string, string> tableCollectionDictionary = new Dictionary<string, string>();
+                    tableCollectionDictionary.Add("rsta", "InspectionStatus");
 
                     // The table collection and its map go in the third and fourth argument
                     // positions; the structure arguments are null.
                     XmlUtilities.ConvertSoapResponseToQmsResponse(soapResponseBodyNode, qmsResponseNode,
-                        dictburTODicb, "SelectStandardInspectionsForSynchronizeResponse",
+                        fieldDictionary, "SelectStandardInspectionsForSynchronizeResponse",
                                                             "cxqms901", tableCollectionTableName,
-                        underburTODicbTableDictionary, null, null);
+                        tableCollectionDictionary, null, null);
                 }
             }
         }

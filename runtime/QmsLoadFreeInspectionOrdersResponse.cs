@@ -18,25 +18,25 @@ namespace dortezo.runtime
 
                     // Each key must be unique because Dictionary.Add throws on duplicates, such as
                     // a second "item".
-                    Dictionary<string, string> dictburTODicb = new Dictionary<string, string>();
-                    dictburTODicb.Add("orgn", "Origin");
-                    dictburTODicb.Add("orno", "OriginOrder");
-                    dictburTODicb.Add("pono", "Position");
-                    dictburTODicb.Add("sern", "ApprovalNumber");
-                    dictburTODicb.Add("seqn", "Sequence");
-                    dictburTODicb.Add("opno", "Operation");
-                    dictburTODicb.Add("item", "Item");
-                    dictburTODicb.Add("cwar", "Warehouse");
-                    dictburTODicb.Add("loca", "Location");
-                    dictburTODicb.Add("cuss", "SampleUnit");
-                    dictburTODicb.Add("sams", "SampleSize");
-                    dictburTODicb.Add("clot", "Lot");
-                    dictburTODicb.Add("iorn", "InspectionOrder");
+                    Dictionary<string, string> fieldDictionary = new Dictionary<string, string>();
+                    fieldDictionary.Add("orgn", "Origin");
+                    fieldDictionary.Add("orno", "OriginOrder");
+                    fieldDictionary.Add("pono", "Position");
+                    fieldDictionary.Add("sern", "ApprovalNumber");
+                    fieldDictionary.Add("seqn", "Sequence");
+                    fieldDictionary.Add("opno", "Operation");
+                    fieldDictionary.Add("item", "Item");
+                    fieldDictionary.Add("cwar", "Warehouse");
+                    fieldDictionary.Add("loca", "Location");
+                    fieldDictionary.Add("cuss", "SampleUnit");
+                    fieldDictionary.Add("sams", "SampleSize");
+                    fieldDictionary.Add("clot", "Lot");
+                    fieldDictionary.Add("iorn", "InspectionOrder");
 
                     // Nulls mean this reply has no nested table collection or structure to
                     // convert.
                     XmlUtilities.ConvertSoapResponseToQmsResponse(soapResponseBodyNode, qmsResponseNode,
-                        dictburTODicb, "SelectFreeInspectionOrdersResponse",
+                        fieldDictionary, "SelectFreeInspectionOrdersResponse",
                                                            "qmptc100", null, null,
                         null, null);
                 }

@@ -16,24 +16,24 @@ namespace dortezo.runtime
                 if (soapResponseBodyNode.FirstChild != null)
 
                 {
-                    Dictionary<string, string> burTODicb = new Dictionary<string, string>();
-                    burTODicb.Add("cwar", "Warehouse");
-                    burTODicb.Add("loca", "Location");
-                    burTODicb.Add("clot", "Lot");
-                    burTODicb.Add("date", "Date");
+                    Dictionary<string, string> fieldDictionary = new Dictionary<string, string>();
+                    fieldDictionary.Add("cwar", "Warehouse");
+                    fieldDictionary.Add("loca", "Location");
+                    fieldDictionary.Add("clot", "Lot");
+                    fieldDictionary.Add("date", "Date");
 
                     // The pair gives the QMS structure name, then the ERP table that feeds it.
-                    string[] burTODicbStructName = { "ItemData", "tcibd001" };
+                    string[] structureTableName = { "ItemData", "tcibd001" };
 
-                    Dictionary<string, string> burTODicbStructureDictionary = new Dictionary<string, string>();
-                    burTODicbStructureDictionary.Add("stun", "RelatedItem");
+                    Dictionary<string, string> structureDictionary = new Dictionary<string, string>();
+                    structureDictionary.Add("stun", "RelatedItem");
 
                     // The structure pair and map are passed in the table-collection argument
                     // positions, with nulls where the other responses pass the structure.
                     XmlUtilities.ConvertSoapResponseToQmsResponse(soapResponseBodyNode, qmsResponseNode,
-                        burTODicb, "SelectStorageInspectionInventoryResponse",
-                        "qmptc230", burTODicbStructName,
-                        burTODicbStructureDictionary, null, null);
+                        fieldDictionary, "SelectStorageInspectionInventoryResponse",
+                        "qmptc230", structureTableName,
+                        structureDictionary, null, null);
                 }
             }
         }

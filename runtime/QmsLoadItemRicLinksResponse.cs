@@ -15,12 +15,12 @@ namespace dortezo.runtime
                 if (soapResponseBodyNode.FirstChild != null)
                 {
                     // Only these two ERP codes are renamed in the reply.
-                    Dictionary<string, string> dictburTODicb = new Dictionary<string, string>();
-                    dictburTODicb.Add("reli", "RelatedItem");
-                    dictburTODicb.Add("ric", "Ric");
+                    Dictionary<string, string> fieldDictionary = new Dictionary<string, string>();
+                    fieldDictionary.Add("reli", "RelatedItem");
+                    fieldDictionary.Add("ric", "Ric");
 
                     XmlUtilities.ConvertSoapResponseToQmsResponse(soapResponseBodyNode, qmsResponseNode,
-                                                           dictburTODicb, "SelectRicLinkItemResponse",
+                                                           fieldDictionary, "SelectRicLinkItemResponse",
                                                            "cxqms900", null,
                                                            null, null, null);
                 }

@@ -18,12 +18,12 @@ namespace dortezo.runtime
 
                     // Both ERP codes must stay unique keys, since Dictionary.Add throws on
                     // duplicates.
-                    Dictionary<string, string> dictburTODicb = new Dictionary<string, string>();
-                    dictburTODicb.Add("bfbp", "BuyFromBusinessPartner");
-                    dictburTODicb.Add("ltbp", "BusinessPartnerLotCode");
+                    Dictionary<string, string> fieldDictionary = new Dictionary<string, string>();
+                    fieldDictionary.Add("bfbp", "BuyFromBusinessPartner");
+                    fieldDictionary.Add("ltbp", "BusinessPartnerLotCode");
 
                     XmlUtilities.ConvertSoapResponseToQmsResponse(soapResponseBodyNode, qmsResponseNode,
-                        dictburTODicb, "GetPartnerLotCodeResponse", "whltc100", null,
+                        fieldDictionary, "GetPartnerLotCodeResponse", "whltc100", null,
                                                                                         null, null, null);
                 }
             }

@@ -16,11 +16,11 @@ namespace dortezo.runtime
                 if (soapResponseBodyNode.FirstChild != null)
                 {
 
-                    Dictionary<string, string> dictburTODicb = new Dictionary<string, string>();
-                    dictburTODicb.Add("clot", "LotCode");
+                    Dictionary<string, string> fieldDictionary = new Dictionary<string, string>();
+                    fieldDictionary.Add("clot", "LotCode");
 
                     XmlUtilities.ConvertSoapResponseToQmsResponse(soapResponseBodyNode, qmsResponseNode,
-                        dictburTODicb, "GetProductionOrderLotResponse",
+                        fieldDictionary, "GetProductionOrderLotResponse",
                         "tisfc001", null,
                         null, null, null);
                 }

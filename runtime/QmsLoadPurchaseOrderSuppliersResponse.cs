@@ -16,21 +16,21 @@ namespace dortezo.runtime
                 {
                     // The ERP order number becomes PurchaseOrder and the supplier code becomes
                     // BuyFromBP.
-                    Dictionary<string, string> dictburTODicb = new Dictionary<string, string>();
-                    dictburTODicb.Add("orno", "PurchaseOrder");
-                    dictburTODicb.Add("suno", "BuyFromBP");
+                    Dictionary<string, string> fieldDictionary = new Dictionary<string, string>();
+                    fieldDictionary.Add("orno", "PurchaseOrder");
+                    fieldDictionary.Add("suno", "BuyFromBP");
 
-                    string[] burTODicbStructName = { "BPName", "tccom100" };
+                    string[] structureTableName = { "BPName", "tccom100" };
 
-                    Dictionary<string, string> burTODicbStructureDictionary = new Dictionary<string, string>();
-                    burTODicbStructureDictionary.Add("nama", "Name");
+                    Dictionary<string, string> structureDictionary = new Dictionary<string, string>();
+                    structureDictionary.Add("nama", "Name");
 
                     // The structure is passed in the table-collection position; the last two
                     // arguments stay null.
                     XmlUtilities.ConvertSoapResponseToQmsResponse(soapResponseBodyNode, qmsResponseNode,
-                                                           dictburTODicb, "SelectPurchaseOrderSupplierResponse",
-                                                           "tdpur400", burTODicbStructName,
-                        burTODicbStructureDictionary, null, null);
+                                                           fieldDictionary, "SelectPurchaseOrderSupplierResponse",
+                                                           "tdpur400", structureTableName,
+                        structureDictionary, null, null);
                 }
             }
         }

@@ -16,12 +16,12 @@ namespace dortezo.runtime
                 {
                     // Keys are ERP field codes and values are QMS element names; duplicate keys
                     // throw.
-                    Dictionary<string, string> dictburTODicb = new Dictionary<string, string>();
-                    dictburTODicb.Add("cdis", "Reason");
-                    dictburTODicb.Add("dsca", "Description");
+                    Dictionary<string, string> fieldDictionary = new Dictionary<string, string>();
+                    fieldDictionary.Add("cdis", "Reason");
+                    fieldDictionary.Add("dsca", "Description");
 
                     XmlUtilities.ConvertSoapResponseToQmsResponse(soapResponseBodyNode, qmsResponseNode,
-                                                           dictburTODicb, "SelectReasonForRejectionResponse",
+                                                           fieldDictionary, "SelectReasonForRejectionResponse",
                                                            "tcmcs005", null,
                                                            null, null, null);
                 }

@@ -16,21 +16,21 @@ namespace dortezo.runtime
                 {
                     // The ERP order number becomes SalesOrder and the customer code becomes
                     // SoldToBusinessPartner.
-                    Dictionary<string, string> dictburTODicb = new Dictionary<string, string>();
-                    dictburTODicb.Add("orno", "SalesOrder");
-                    dictburTODicb.Add("cuno", "SoldToBusinessPartner");
+                    Dictionary<string, string> fieldDictionary = new Dictionary<string, string>();
+                    fieldDictionary.Add("orno", "SalesOrder");
+                    fieldDictionary.Add("cuno", "SoldToBusinessPartner");
 
-                    string[] burTODicbStructName = { "BPName", "tccom100" };
+                    string[] structureTableName = { "BPName", "tccom100" };
 
-                    Dictionary<string, string> burTODicbStructureDictionary = new Dictionary<string, string>();
-                    burTODicbStructureDictionary.Add("nama", "Name");
+                    Dictionary<string, string> structureDictionary = new Dictionary<string, string>();
+                    structureDictionary.Add("nama", "Name");
 
                     // The structure is passed in the table-collection position, with the last two
                     // arguments null.
                     XmlUtilities.ConvertSoapResponseToQmsResponse(soapResponseBodyNode, qmsResponseNode,
-                                                           dictburTODicb, "SelectSalesOrderCustomerResponse",
-                                                           "tdsls400", burTODicbStructName,
-                        burTODicbStructureDictionary, null, null);
+                                                           fieldDictionary, "SelectSalesOrderCustomerResponse",
+                                                           "tdsls400", structureTableName,
+                        structureDictionary, null, null);
                 }
             }
         }

@@ -16,53 +16,53 @@ namespace dortezo.runtime
                 if (soapResponseBodyNode.FirstChild != null)
                 {
                     // Header field map for the main record; each ERP code may appear only once.
-                    Dictionary<string, string> dictburTODicb = new Dictionary<string, string>();
-                    dictburTODicb.Add("orgn", "Origin");
-                    dictburTODicb.Add("orno", "OriginOrder");
-                    dictburTODicb.Add("pono", "Position");
-                    dictburTODicb.Add("opno", "Operation");
-                    dictburTODicb.Add("sern", "ApprovalNumber");
-                    dictburTODicb.Add("seqn", "Sequence");
-                    dictburTODicb.Add("item", "Item");
-                    dictburTODicb.Add("clot", "Lot");
-                    dictburTODicb.Add("cwar", "Warehouse");
-                    dictburTODicb.Add("loca", "Location");
-                    dictburTODicb.Add("date", "Date");
-                    dictburTODicb.Add("cuss", "SampleUnit");
-                    dictburTODicb.Add("iorn", "InspectionOrder");
+                    Dictionary<string, string> fieldDictionary = new Dictionary<string, string>();
+                    fieldDictionary.Add("orgn", "Origin");
+                    fieldDictionary.Add("orno", "OriginOrder");
+                    fieldDictionary.Add("pono", "Position");
+                    fieldDictionary.Add("opno", "Operation");
+                    fieldDictionary.Add("sern", "ApprovalNumber");
+                    fieldDictionary.Add("seqn", "Sequence");
+                    fieldDictionary.Add("item", "Item");
+                    fieldDictionary.Add("clot", "Lot");
+                    fieldDictionary.Add("cwar", "Warehouse");
+                    fieldDictionary.Add("loca", "Location");
+                    fieldDictionary.Add("date", "Date");
+                    fieldDictionary.Add("cuss", "SampleUnit");
+                    fieldDictionary.Add("iorn", "InspectionOrder");
 
                     // The pair gives the QMS collection name followed by the ERP table whose rows
                     // fill it.
                     string[] tableCollectionTableName = { "Results", "qmptc120" };
                     // The pair gives the QMS structure name followed by the ERP table that feeds
                     // it.
-                    string[] burTODicbStructName = { "Items", "tcibd001" };
+                    string[] structureTableName = { "Items", "tcibd001" };
 
-                    Dictionary<string, string> burTODicbStructureDictionary = new Dictionary<string, string>();
-                    burTODicbStructureDictionary.Add("reli", "Item");
+                    Dictionary<string, string> structureDictionary = new Dictionary<string, string>();
+                    structureDictionary.Add("reli", "Item");
 
                     // Field map for each row of the results table, applied inside the Results
                     // collection.
-                    Dictionary<string, string> underburTODicbTableDictionary = new Dictionary<string, string>();
+                    Dictionary<string, string> tableCollectionDictionary = new Dictionary<string, string>();
                     // Here the order quantity is named OrderQuantity, while the storage inspection
                     // reply names the same code QuantityOrdered.
-                    underburTODicbTableDictionary.Add("oqua", "OrderQuantity");
-                    underburTODicbTableDictionary.Add("raqa", "RecommendedQuantityAccepted");
-                    underburTODicbTableDictionary.Add("rrqa", "RecommendedQuantityRejected");
-                    underburTODicbTableDictionary.Add("rdqa", "RecQuantityDestroyed");
-                    underburTODicbTableDictionary.Add("aaqa", "ActualQuantityAccepted");
-                    underburTODicbTableDictionary.Add("arqa", "ActualQuantityRejected");
-                    underburTODicbTableDictionary.Add("cdis", "ReasonForRejection");
-                    underburTODicbTableDictionary.Add("rsta", "InspectionStatus");
-                    underburTODicbTableDictionary.Add("cdat", "CompletionDate");
-                    underburTODicbTableDictionary.Add("pdat", "ProcessingDate");
+                    tableCollectionDictionary.Add("oqua", "OrderQuantity");
+                    tableCollectionDictionary.Add("raqa", "RecommendedQuantityAccepted");
+                    tableCollectionDictionary.Add("rrqa", "RecommendedQuantityRejected");
+                    tableCollectionDictionary.Add("rdqa", "RecQuantityDestroyed");
+                    tableCollectionDictionary.Add("aaqa", "ActualQuantityAccepted");
+                    tableCollectionDictionary.Add("arqa", "ActualQuantityRejected");
+                    tableCollectionDictionary.Add("cdis", "ReasonForRejection");
+                    tableCollectionDictionary.Add("rsta", "InspectionStatus");
+                    tableCollectionDictionary.Add("cdat", "CompletionDate");
+                    tableCollectionDictionary.Add("pdat", "ProcessingDate");
 
                     // Argument order matters: table name, then table map, then structure name,
                     // then structure map.
                     XmlUtilities.ConvertSoapResponseToQmsResponse(soapResponseBodyNode, qmsResponseNode,
-                        dictburTODicb, "SelectInspectionByOriginResponse",
-                        "qmptc100", tableCollectionTableName, underburTODicbTableDictionary,
-                        burTODicbStructName, burTODicbStructureDictionary);
+                        fieldDictionary, "SelectInspectionByOriginResponse",
+                        "qmptc100", tableCollectionTableName, tableCollectionDictionary,
+                        structureTableName, structureDictionary);
                 }
             }
         }

@@ -17,51 +17,51 @@ namespace dortezo.runtime
                 {
                     // Header map; keep the keys unique because Dictionary.Add throws on a
                     // duplicate.
-                    Dictionary<string, string> dictburTODicb = new Dictionary<string, string>();
-                    dictburTODicb.Add("orgn", "Origin");
-                    dictburTODicb.Add("orno", "OriginOrder");
-                    dictburTODicb.Add("pono", "Position");
-                    dictburTODicb.Add("opno", "Operation");
-                    dictburTODicb.Add("sern", "ApprovalNumber");
-                    dictburTODicb.Add("seqn", "Sequence");
-                    dictburTODicb.Add("item", "Item");
-                    dictburTODicb.Add("clot", "Lot");
-                    dictburTODicb.Add("cwar", "Warehouse");
-                    dictburTODicb.Add("loca", "Location");
-                    dictburTODicb.Add("date", "Date");
-                    dictburTODicb.Add("cuss", "SampleUnit");
-                    dictburTODicb.Add("iorn", "InspectionOrder");
+                    Dictionary<string, string> fieldDictionary = new Dictionary<string, string>();
+                    fieldDictionary.Add("orgn", "Origin");
+                    fieldDictionary.Add("orno", "OriginOrder");
+                    fieldDictionary.Add("pono", "Position");
+                    fieldDictionary.Add("opno", "Operation");
+                    fieldDictionary.Add("sern", "ApprovalNumber");
+                    fieldDictionary.Add("seqn", "Sequence");
+                    fieldDictionary.Add("item", "Item");
+                    fieldDictionary.Add("clot", "Lot");
+                    fieldDictionary.Add("cwar", "Warehouse");
+                    fieldDictionary.Add("loca", "Location");
+                    fieldDictionary.Add("date", "Date");
+                    fieldDictionary.Add("cuss", "SampleUnit");
+                    fieldDictionary.Add("iorn", "InspectionOrder");
 
                     // The pair gives the QMS collection name first, then the ERP table it comes
                     // from.
                     string[] tableCollectionTableName = { "Results", "qmptc220" };
 
-                    string[] burTODicbStructName = { "Items", "tcibd001" };
+                    string[] structureTableName = { "Items", "tcibd001" };
 
                     // The row map uses QuantityOrdered for oqua, unlike OrderQuantity in the
                     // standard inspection reply.
-                    Dictionary<string, string> underburTODicbTableDictionary = new Dictionary<string, string>();
-                    underburTODicbTableDictionary.Add("oqua", "QuantityOrdered");
-                    underburTODicbTableDictionary.Add("raqa", "RecommendedQuantityAccepted");
-                    underburTODicbTableDictionary.Add("rrqa", "RecommendedQuantityRejected");
-                    underburTODicbTableDictionary.Add("rdqa", "RecQuantityDestroyed");
-                    underburTODicbTableDictionary.Add("aaqa", "ActualQuantityAccepted");
-                    underburTODicbTableDictionary.Add("arqa", "ActualQuantityRejected");
-                    underburTODicbTableDictionary.Add("cdis", "ReasonForRejection");
-                    underburTODicbTableDictionary.Add("rsta", "InspectionStatus");
-                    underburTODicbTableDictionary.Add("cdat", "CompletionDate");
-                    underburTODicbTableDictionary.Add("pdat", "ProcessingDate");
+                    Dictionary<string, string> tableCollectionDictionary = new Dictionary<string, string>();
+                    tableCollectionDictionary.Add("oqua", "QuantityOrdered");
+                    tableCollectionDictionary.Add("raqa", "RecommendedQuantityAccepted");
+                    tableCollectionDictionary.Add("rrqa", "RecommendedQuantityRejected");
+                    tableCollectionDictionary.Add("rdqa", "RecQuantityDestroyed");
+                    tableCollectionDictionary.Add("aaqa", "ActualQuantityAccepted");
+                    tableCollectionDictionary.Add("arqa", "ActualQuantityRejected");
+                    tableCollectionDictionary.Add("cdis", "ReasonForRejection");
+                    tableCollectionDictionary.Add("rsta", "InspectionStatus");
+                    tableCollectionDictionary.Add("cdat", "CompletionDate");
+                    tableCollectionDictionary.Add("pdat", "ProcessingDate");
 
                     // The structure map turns reli inside tcibd001 into Item.
-                    Dictionary<string, string> burTODicbStructureDictionary = new Dictionary<string, string>();
-                    burTODicbStructureDictionary.Add("reli", "Item");
+                    Dictionary<string, string> structureDictionary = new Dictionary<string, string>();
+                    structureDictionary.Add("reli", "Item");
 
                     // The table pair and map are passed before the structure pair and map;
                     // swapping them would mismatch the fields.
                     XmlUtilities.ConvertSoapResponseToQmsResponse(soapResponseBodyNode, qmsResponseNode,
-                                                            dictburTODicb, "SelectStorageInspectionResponse",
-                                                            "qmptc100", tableCollectionTableName, underburTODicbTableDictionary,
-                        burTODicbStructName, burTODicbStructureDictionary);
+                                                            fieldDictionary, "SelectStorageInspectionResponse",
+                                                            "qmptc100", tableCollectionTableName, tableCollectionDictionary,
+                        structureTableName, structureDictionary);
                 }
             }
         }

@@ -18,14 +18,14 @@ namespace dortezo.runtime
                 {
                     // Dictionary.Add throws on a duplicate key, so each ERP field code may appear
                     // only once.
-                    Dictionary<string, string> dictburTODicb = new Dictionary<string, string>();
-                    dictburTODicb.Add("item", "OptionSet");
-                    dictburTODicb.Add("reli", "Option");
-                    dictburTODicb.Add("cntr", "OptionType");
-                    dictburTODicb.Add("dsca", "Description");
+                    Dictionary<string, string> fieldDictionary = new Dictionary<string, string>();
+                    fieldDictionary.Add("item", "OptionSet");
+                    fieldDictionary.Add("reli", "Option");
+                    fieldDictionary.Add("cntr", "OptionType");
+                    fieldDictionary.Add("dsca", "Description");
 
                     XmlUtilities.ConvertSoapResponseToQmsResponse(soapResponseBodyNode, qmsResponseNode,
-                                                           dictburTODicb, "SelectTestResultOptionResponse", "qmptc014", null, null, null, null);
+                                                           fieldDictionary, "SelectTestResultOptionResponse", "qmptc014", null, null, null, null);
                 }
             }
         }
