@@ -505,7 +505,7 @@ namespace dortezo.runtime
 		{
 			try
 			{
-				int sent = ((Socket)DestinationSocket).EndSend(ar);
+				int sent = DestinationSocket.EndSend(ar);
 				// Check for problems in sending
 				if (sent == -1)
 				{

@@ -44,10 +44,10 @@ namespace dortezo.visual.implementation
 
             // A missing attribute leaves the enum at its default value, and an unknown value falls
             // back to ScreenPart.
-            XmlAttribute attribute = (XmlAttribute)node.Attributes["ScreenPartType"];
+            XmlAttribute attribute = node.Attributes["ScreenPartType"];
             GetScreenPartType(attribute);
 
-            attribute = (XmlAttribute)node.Attributes["ChildrenStyle"];
+            attribute = node.Attributes["ChildrenStyle"];
             GetChildrenStyle(attribute);
             
             // The dictionary is created even when the XML has no ScreenPartDefinitions element, so

@@ -228,7 +228,7 @@ namespace dortezo.model.implementations.def
                     // Each argument is cast to the concrete ArgumentDefinition to reach
                     // CreateTestArgument; an argument of another IArgumentDefinition type makes
                     // this cast throw.
-                    child.AppendChild((XmlNode)((ArgumentDefinition)entry.Value).CreateTestArgument(document));
+                    child.AppendChild(((ArgumentDefinition)entry.Value).CreateTestArgument(document));
                 }
             }
             return document;

@@ -56,7 +56,7 @@ namespace dortezo.model.implementations.imp.Galdera
             {
                 foreach (KeyValuePair<String, IFieldDefinition> key_value_pair in definition.Fields)
                 {
-                    this.AddFieldImplementation((IFieldDefinition)key_value_pair.Value);
+                    this.AddFieldImplementation(key_value_pair.Value);
                 }
             }
         }
@@ -303,7 +303,7 @@ namespace dortezo.model.implementations.imp.Galdera
                     // object implementation found in businessArea, so businessArea must be
                     // non-null for them. A missing child tag gives a null node to the nested
                     // ToSoapNode, and for an object that throws.
-                    if ( ((PrimitiveTypes)key_value_pair.Value.ReferenceFieldDefinition.PrimitiveType).Equals(PrimitiveTypes.None) == false)
+                    if ( key_value_pair.Value.ReferenceFieldDefinition.PrimitiveType.Equals(PrimitiveTypes.None) == false)
                     {
                         XmlNode currentFieldNode = valueNode.SelectSingleNode(((FieldImplementationGaldera)key_value_pair.Value).GalderaTagName);
                         returnNode.AppendChild(((FieldImplementationGaldera) key_value_pair.Value).ToSoapNode(document, currentFieldNode,
@@ -393,7 +393,7 @@ namespace dortezo.model.implementations.imp.Galdera
 
                     foreach (KeyValuePair<String, IFieldImplementation> key_value_pair in this.fields)
                     {
-                        if (((PrimitiveTypes)key_value_pair.Value.ReferenceFieldDefinition.PrimitiveType).Equals(PrimitiveTypes.None) == false)
+                        if (key_value_pair.Value.ReferenceFieldDefinition.PrimitiveType.Equals(PrimitiveTypes.None) == false)
                         {
                             XmlNode currentFieldNode = valueNode.SelectSingleNode(((FieldImplementationGaldera)key_value_pair.Value).GalderaTagName);
                             original.AppendChild(((FieldImplementationGaldera)key_value_pair.Value).ToSoapNode(document, currentFieldNode, 
@@ -469,7 +469,7 @@ namespace dortezo.model.implementations.imp.Galdera
                     // record.
                     if (currentFieldNode != null && !currentFieldNode.LocalName.Equals("ProcessingInformation"))
                     {
-                        if (((PrimitiveTypes)key_value_pair.Value.ReferenceFieldDefinition.PrimitiveType).Equals(PrimitiveTypes.None) == false)
+                        if (key_value_pair.Value.ReferenceFieldDefinition.PrimitiveType.Equals(PrimitiveTypes.None) == false)
                         {
                             returnNode.AppendChild(((FieldImplementationGaldera)key_value_pair.Value).FromSoapNode(document, currentFieldNode, businessArea));
                         }
@@ -568,7 +568,7 @@ namespace dortezo.model.implementations.imp.Galdera
                     {
                         i++; currentFieldNode = valueNode.ChildNodes[i];
                     }
-                    if (((PrimitiveTypes)key_value_pair.Value.ReferenceFieldDefinition.PrimitiveType).Equals(PrimitiveTypes.None) == false)
+                    if (key_value_pair.Value.ReferenceFieldDefinition.PrimitiveType.Equals(PrimitiveTypes.None) == false)
                     {
                         returnNode.AppendChild(((FieldImplementationGaldera)key_value_pair.Value).FromSoapNode(document, currentFieldNode, businessArea));
                     }

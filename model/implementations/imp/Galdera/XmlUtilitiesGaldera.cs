@@ -81,8 +81,7 @@ namespace dortezo.model.implementations.imp.Galdera
 
         public static XmlNode CreatePCMNode(XmlDocument document, string name)
         {
-            XmlNode node = document.CreateNode(XmlNodeType.Element, name, "");
-            return node;
+            return document.CreateNode(XmlNodeType.Element, name, "");
         }
 
         public static XmlNode CreatePCMTextNode(XmlDocument document, string name, string value)
@@ -98,36 +97,35 @@ namespace dortezo.model.implementations.imp.Galdera
         /// </summary>
         public static string ConvertFromPCMText(String basedomain, XmlNode valueNode, interfaces.PrimitiveTypes primitiveType)
         {
-            string basedomain2 = basedomain;
-            if (basedomain2 != null)
+            if (basedomain != null)
             {
-                if (basedomain2 == "YESNO")
+                if (basedomain == "YESNO")
                 {
                     bool boolValue = ConversionGaldera.FromYesNoToBoolean(valueNode.InnerText);
                     return boolValue.ToString().ToLower();
                 }
-                if (basedomain2 == "ISODATE")
+                if (basedomain == "ISODATE")
                 {
                     return ConversionGaldera.GalderaDateTimeToXMLSchemaDateTime(valueNode.InnerText);
                 }
-                if (basedomain2 == "DATE")
+                if (basedomain == "DATE")
                 {
                     return ConversionGaldera.GalderaDateToXMLSchemaDate(valueNode.InnerText);
                 }
-                if (basedomain2 == "bool")
+                if (basedomain == "bool")
                 {
                     bool boolValue = ConversionGaldera.ToBoolean(valueNode.InnerText);
                     return boolValue.ToString().ToLower();
                 }
-                if (basedomain2 == "TEXT")
+                if (basedomain == "TEXT")
                 {
                     return ConversionGaldera.FromGalderaText(valueNode);
                 }
-                if (basedomain2 == "LONG")
+                if (basedomain == "LONG")
                 {
                     if (primitiveType.Equals(interfaces.PrimitiveTypes.Bool))
                     {
-                        bool boolValue = ConversionGaldera.ToBoolean(valueNode.InnerText.ToString().ToLower());
+                        bool boolValue = ConversionGaldera.ToBoolean(valueNode.InnerText.ToLower());
                         return boolValue.ToString().ToLower();
                     }
                 }
@@ -167,42 +165,37 @@ namespace dortezo.model.implementations.imp.Galdera
         /// </summary>
         public static string ConvertToPCMText(String basedomain, XmlNode valueNode, interfaces.PrimitiveTypes primitiveType)
         {
-            string basedomain2 = basedomain;
-            if (basedomain2 != null)
+            if (basedomain != null)
             {
-                if (basedomain2 == "YESNO")
+                if (basedomain == "YESNO")
                 {
-                    string result = ConversionGaldera.FromBooleanToYesNo(XmlConvert.ToBoolean(valueNode.InnerText.ToLower()));
-                    return result;
+                    return ConversionGaldera.FromBooleanToYesNo(XmlConvert.ToBoolean(valueNode.InnerText.ToLower()));
                 }
-                if (basedomain2 == "ISODATE")
+                if (basedomain == "ISODATE")
                 {
                     return ConversionGaldera.XMLSchemaDateTimeToGalderaDateTime(valueNode.InnerText);
                 }
-                if (basedomain2 == "DATE")
+                if (basedomain == "DATE")
                 {
                     return ConversionGaldera.XMLSchemaDateToGalderaDate(valueNode.InnerText);
                 }
-                if (basedomain2 == "bool")
+                if (basedomain == "bool")
                 {
-                    string result = ConversionGaldera.FromBoolean(XmlConvert.ToBoolean(valueNode.InnerText.ToLower()));
-                    return result;
+                    return ConversionGaldera.FromBoolean(XmlConvert.ToBoolean(valueNode.InnerText.ToLower()));
                 }
-                if (basedomain2 == "TEXT")
+                if (basedomain == "TEXT")
                 {
                     return ConversionGaldera.ToGalderaText(valueNode.InnerText);
                 }
-                if (basedomain2 == "LONG")
+                if (basedomain == "LONG")
                 {
                     if (primitiveType.Equals(interfaces.PrimitiveTypes.Bool))
                     {
-                        string result = ConversionGaldera.FromBoolean(XmlConvert.ToBoolean(valueNode.InnerText.ToLower()));
-                        return result;
+                        return ConversionGaldera.FromBoolean(XmlConvert.ToBoolean(valueNode.InnerText.ToLower()));
                     }
                 }
             }
-            string result2 = System.Web.HttpUtility.HtmlEncode(valueNode.InnerText);
-            return result2;
+            return System.Web.HttpUtility.HtmlEncode(valueNode.InnerText);
         }
 
         /// <summary>
