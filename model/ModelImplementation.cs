@@ -154,7 +154,7 @@ namespace dortezo.model
             {
                 foreach (KeyValuePair<string, IBusinessAreaImplementation> child in _BusinessAreaImplementations)
                 {
-                    XmlNode test = child.Value.Serialize(nodeBusinessAreaImplementations);
+                    child.Value.Serialize(nodeBusinessAreaImplementations);
                 }
             }
             return nodeModelImplementation;

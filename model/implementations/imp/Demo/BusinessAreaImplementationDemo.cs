@@ -590,7 +590,7 @@ namespace dortezo.model.implementations.imp.Demo
                 foreach (KeyValuePair < string, IBusinessAreaImplementation > kvp
                     in this._BusinessAreas)
                 {
-                    XmlNode temp = kvp.Value.Serialize(businessAreasImplementations);
+                    kvp.Value.Serialize(businessAreasImplementations);
                 }
             }
 
@@ -603,7 +603,7 @@ namespace dortezo.model.implementations.imp.Demo
                 foreach (KeyValuePair<string, ICompositionImplementation> kvp
                     in this._Compositions)
                 {
-                    XmlNode temp = kvp.Value.Serialize(compositionImplementations);
+                    kvp.Value.Serialize(compositionImplementations);
                 }
             }
 
@@ -616,7 +616,7 @@ namespace dortezo.model.implementations.imp.Demo
                 foreach (KeyValuePair<string, IBusinessObjectImplementation> kvp
                     in this._BusinessObjects)
                 {
-                    XmlNode temp = kvp.Value.Serialize(businessObjectImplementations);
+                    kvp.Value.Serialize(businessObjectImplementations);
                 }
             }
 
@@ -629,7 +629,7 @@ namespace dortezo.model.implementations.imp.Demo
                 foreach (KeyValuePair<string, IBusinessObjectSetImplementation> kvp
                     in this._BusinessObjectSets)
                 {
-                    XmlNode temp = kvp.Value.Serialize(businessObjectSetImplementations);
+                    kvp.Value.Serialize(businessObjectSetImplementations);
                 }
             }
 
@@ -642,7 +642,7 @@ namespace dortezo.model.implementations.imp.Demo
                 foreach (KeyValuePair<string, IMethodImplementation> kvp
                     in this._Methods)
                 {
-                    XmlNode temp = kvp.Value.Serialize(methodImplementations);
+                    kvp.Value.Serialize(methodImplementations);
                 }
             }
 

@@ -391,15 +391,11 @@ namespace dortezo.model.implementations.imp.Galdera
 
                 if (HttpContext.Current.Application["DefaultAutoDelta"] != null)
                 {
-                    var defaultAutoDelta = true;
-                    bool.TryParse((String)HttpContext.Current.Application["DefaultAutoDelta"], out defaultAutoDelta);
-                    autoDelta = defaultAutoDelta;
+                    bool.TryParse((String)HttpContext.Current.Application["DefaultAutoDelta"], out autoDelta);
                 }
                 if (contextInfo.Properties.ContainsKey("AutoDelta"))
                 {
-                    var conInfoAutoDelta = true;
-                    bool.TryParse(contextInfo.Properties["AutoDelta"], out conInfoAutoDelta);
-                    autoDelta = conInfoAutoDelta;
+                    bool.TryParse(contextInfo.Properties["AutoDelta"], out autoDelta);
                 }
 
 
