@@ -418,9 +418,9 @@ namespace dortezo.runtime
 			{
 				string fixxml = value;
 				// The setter adds the same CRLF terminator that Execute appends.
-				if (!fixxml.EndsWith("\r\n"))
+				if (!fixxml.EndsWith(END_OF_PCM_MESSAGE))
 				{
-					fixxml += "\r\n";
+					fixxml += END_OF_PCM_MESSAGE;
 				}
 
 				this.requestXML = fixxml;
